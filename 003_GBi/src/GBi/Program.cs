@@ -1,0 +1,85 @@
+using System;
+using System.Net.Sockets;
+using System.Net;
+using GSi.network;
+using GCSi.protocols;
+
+namespace GBi
+{
+    static class Program
+    {
+        public static GBot bot;
+        static ClientXmlConnection x;
+
+        static void Main(string[] args)
+        {
+            // Connects at startup to a fixed local endpoint; the connect command can open another
+            // connection later.
+            connect("127.0.0.1", 4520);
+            Cmd.ObjectSend += new Cmd.ObjectSendHandler(Cmd_ObjectSend);
+            Cmd.Listen();
+        }
+
+        static void Cmd_ObjectSend(ObjectIdentifier o)
+        {
+            // Uses whichever connection completed most recently; x stays null until a connect
+            // succeeds.
+            x.SendObjectAsync(o);
+        }
+
+        public static void connect(String host, int port)
+        {
+            Socket soc = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+
+            SocketAsyncEventArgs args = new SocketAsyncEventArgs();
+            args.Completed += new EventHandler<SocketAsyncEventArgs>(e_Completed);
+            args.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(host), port);
+            args.UserToken = soc;
+
+            soc.ConnectAsync(args);
+        }
+
+        /// <summary>
+        /// Runs on a socket completion thread. A failed connect only prints the error and leaves
+        /// any earlier connection in place.
+        /// </summary>
+        static void e_Completed(object sender, SocketAsyncEventArgs e)
+        {
+            if (e.SocketError == SocketError.Success)
+            {
+                // Replacing x here routes all later sends to the new socket.
+                x = new ClientXmlConnection(e.UserToken as Socket);
+                x.OnObjectReceived += new ClientXmlConnection.ObjectReceived(x_OnObjectReceived);
+                x.BeginReceive();
+            }
+            else
+            {
+                Console.WriteLine("Connect error" + e.SocketError);
+            }
+        }
+
+        static void x_OnObjectReceived(object o)
+        {
+            ObjectIdentifier oi = (ObjectIdentifier)o;
+            switch (oi.Request)
+            {
+                case "Login_Success":
+                    // Each Login_Success builds a new bot, which drops every table tracked by the
+                    // previous one.
+                    bot = new GBot((ClientIdentifier)oi.Data);
+                    bot.OnObjectSend += new GBot.ObjectSendHandler(bot_OnObjectSend);
+                    break;
+                default:
+                    // Any other message that arrives before login finds bot still null and throws
+                    // on this receive thread.
+                    bot.HandleObject(oi);
+                    break;
+            }
+        }
+
+        static void bot_OnObjectSend(object sender, ObjectIdentifier o)
+        {
+            x.SendObjectAsync(o);
+        }
+    }
+}

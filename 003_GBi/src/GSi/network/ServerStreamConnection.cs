@@ -1,0 +1,121 @@
+using System;
+using System.Net.Sockets;
+using System.Net;
+
+namespace GSi.network
+{
+    class ServerStreamConnection
+    {
+        public delegate void SocketAccepted(Socket s);
+
+        Socket _serverSocket;
+        int cachesize = 2048;
+        byte[] bcache;
+
+        SocketAsyncEventArgs acceptEventArgs;
+
+        public ServerStreamConnection()
+        {
+            bcache = new byte[cachesize];
+            _serverSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        }
+
+        public void SocketBind(String host, int port)
+        {
+            // Disconnect(true) leaves the socket reusable, so it can be bound again after an
+            // earlier connection.
+            if (_serverSocket.Connected)
+            {
+                _serverSocket.Disconnect(true);
+            }
+            _serverSocket.Bind(new IPEndPoint(IPAddress.Parse(host), port));
+            _serverSocket.Listen(1);
+        }
+
+        public void AcceptAsync()
+        {
+            acceptEventArgs = new SocketAsyncEventArgs();
+            // Giving a buffer to AcceptAsync makes the accept wait for the first data from the
+            // client, which lands in bcache, before it completes.
+            acceptEventArgs.SetBuffer(bcache, 0, cachesize);
+            acceptEventArgs.Completed += new EventHandler<SocketAsyncEventArgs>(e_Completed);
+            _serverSocket.AcceptAsync(acceptEventArgs);
+        }
+        public Socket Accept()
+        {
+            return _serverSocket.Accept();
+        }
+
+        void e_Completed(object sender, SocketAsyncEventArgs e)
+        {
+            // Failed accepts are dropped without notice, and no new accept is started, so
+            // listening stops after the first completion.
+            if (acceptEventArgs.SocketError == SocketError.Success)
+            {
+                if (OnSocketAccept != null)
+                {
+                    OnSocketAccept(e.AcceptSocket);
+                }
+            }
+        }
+
+        public event SocketAccepted OnSocketAccept;
+    }
+
+    class ClientStreamConnection
+    {
+        public delegate void CompletedEventHandler(SocketAsyncEventArgs e);
+
+        /// <summary>
+        /// Keeps separate args for send and receive, so one send and one receive can be pending at
+        /// the same time; two sends at once would clash on the same args.
+        /// </summary>
+        SocketAsyncEventArgs sent;
+        SocketAsyncEventArgs received;
+        Socket _csocket;
+        public ClientStreamConnection(Socket s)
+        {
+            _csocket = s;
+            sent = new SocketAsyncEventArgs();
+            received = new SocketAsyncEventArgs();
+            sent.Completed += new EventHandler<SocketAsyncEventArgs>(sent_Completed);
+            received.Completed += new EventHandler<SocketAsyncEventArgs>(received_Completed);
+        }
+
+        /// <summary>
+        /// Send and receive completions go to the same Completed event; a handler tells them apart
+        /// by e.LastOperation.
+        /// </summary>
+        void sent_Completed(object sender, SocketAsyncEventArgs e)
+        {
+            if (Completed != null)
+            {
+                Completed(e);
+            }
+        }
+
+        void received_Completed(object sender, SocketAsyncEventArgs e)
+        {
+            if (Completed != null)
+            {
+                Completed(e);
+            }
+        }
+
+        public void SendBytesAsync(Byte[] bs, int offset, int count)
+        {
+            sent.SetBuffer(bs, offset, count);
+            // If SendAsync completes synchronously it returns false and Completed is not raised,
+            // so the completion would be missed here; the same holds for ReceiveAsync.
+            _csocket.SendAsync(sent);
+        }
+
+        public void ReceiveBytesAsync(Byte[] outbuffer, int offset, int count)
+        {
+            received.SetBuffer(outbuffer, offset, count);
+            _csocket.ReceiveAsync(received);
+        }
+
+        public event CompletedEventHandler Completed;
+    }
+}

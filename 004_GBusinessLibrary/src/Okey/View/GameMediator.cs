@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using PureMVC.Interfaces;
+using GBusinessLibrary.Common;
+using BrateTo.OkeyControl.Enumerations;
+using BrateTo.OkeyControl.Table;
+using GBusinessLibrary.Okey.Model;
+using GBusinessLibrary.Lobby.Model;
+using System.Windows;
+using GBusinessLibrary.Okey.Common;
+using BrateTo.Common;
+
+namespace GBusinessLibrary.Okey.View
+{
+    public class GameMediator : MultiMediator
+    {
+        #region Constants
+
+        public new const string NAME = "GameMediator";
+
+        #endregion
+
+        #region Accessors
+
+        private GameControl Game
+        {
+            get { return ViewComponent as GameControl; }
+        }
+
+        #endregion
+        #region View Methods
+
+        public override IList<string> ListNotificationInterests()
+        {
+            //view elements depends on model data
+            //thus they will follow modeling notifications
+            return PrepareListNotificationInterests(new List<string>
+                {
+                    ApplicationNotifications.App_Game_Info,
+                    ApplicationNotifications.App_Game_Start,
+                    ApplicationNotifications.App_Player_Bit,
+                    ApplicationNotifications.App_Player_ChangeState,
+                    ApplicationNotifications.App_Player_OrtaCek,
+                    ApplicationNotifications.App_Player_SenCek,
+                    ApplicationNotifications.App_Player_TasAt,
+                    ApplicationNotifications.App_Player_YanCek,
+                    ApplicationNotifications.App_Player_Reflect,
+                    ApplicationNotifications.App_Istaka_At
+                });
+        }
+        public GameMediator(string rid, GameControl viewComponent)
+            : base(rid, NAME, viewComponent)
+        {
+            // The proxy is fetched once here and captured by every handler below, so each request
+            // goes to the same instance.
+            GameProxy proxy = RetrieveMultiProxy(GameProxy.NAME) as GameProxy;
+            Game.RequestConsoleInput += (sender,args) => proxy.ConsoleCommandRequest();
+            Game.RequestGameReady += (sender, args) => proxy.RequestGameReady();
+            Game.RequestCenterPiece += (sender, args) => proxy.PTasCek(PieceLocation.OrtaYigin);
+            Game.RequestSidePiece += (sender, args) => proxy.PTasCek(PieceLocation.YanYigin);
+            // The dropped piece travels as the event's Data and is cast to Piece; anything else
+            // reaches PTasAt as null.
+            Game.RequestDropPiece += (sender, args) => proxy.PTasAt(args.Data as Piece);
+            Game.RequestWinGame += (sender, args) => proxy.PBit(args as WinRequestEventArgs);
+        }
+        public override void HandleNotification(INotification notification)
+        {
+            notification = PrepareHandleNotification(notification);
+            GameProxy proxy = RetrieveMultiProxy(GameProxy.NAME) as GameProxy;
+            // Notifications may arrive off the UI thread, so handling is queued on the control's
+            // dispatcher before any bound data is touched.
+            Game.Dispatcher.BeginInvoke(() => HandleNotificationSafe(notification, proxy));
+        }
+        public void HandleNotificationSafe(INotification notification,GameProxy proxy)
+        {
+            switch (notification.Name)
+            {
+                case ApplicationNotifications.App_Game_Info:
+                    Game.DataContext = proxy.GameData;
+                    break;
+                case ApplicationNotifications.App_Game_Start:
+                    proxy.GameData.PlayInfo = notification.Body as GamePlay;
+                    proxy.GameData.NotifyPropertyChanged("PlayInfo");
+
+                    // A new game begins with the turn held by whoever opens the current round.
+                    proxy.GameData.CurrentTurn = proxy.GameData.RoundTurn;
+                    proxy.Controller.GStart();
+                    break;
+                case ApplicationNotifications.App_Player_Bit:
+                    proxy.GameData.WinGame(proxy.GameData.CurrentPlayer.ClientID, 2);
+                    if (proxy.Controller.IsMyTurn())
+                        proxy.Controller.PlayerState.Throw();
+                    // After a win the opening turn moves one direction on, so the next round
+                    // starts with the next seat.
+                    proxy.GameData.RoundTurn = GameExtensions.NextDirection(proxy.GameData.RoundTurn);
+                    break;
+                case ApplicationNotifications.App_Player_ChangeState:
+                    Player player = notification.Body as Player;
+                    proxy.GameData.UpdatePlayer(player);
+                    break;
+                case ApplicationNotifications.App_Player_OrtaCek:
+                    break;
+                case ApplicationNotifications.App_Player_SenCek:
+                    // The local state machine only advances when the draw is ours; the piece is
+                    // added to the rack in every case.
+                    if (proxy.Controller.IsMyTurn())
+                    {
+                        proxy.Controller.PlayerState.Draw();
+                    }
+                    Piece piecesen = notification.Body as Piece;
+                    proxy.GameData.PlayInfo.Istaka.Add(piecesen);
+                    break;
+                case ApplicationNotifications.App_Player_TasAt:
+                    if (proxy.Controller.IsMyTurn())
+                    {
+                        proxy.Controller.PlayerState.Throw();
+                        // Our own throw removes the cached piece from the rack, which only works
+                        // while cachePiece still holds the piece that was sent.
+                        proxy.GameData.PlayInfo.Istaka.Remove(proxy.Controller.cachePiece);
+                    }
+                    Piece piecedown = notification.Body as Piece;
+                    // The discarded piece goes on the pile at the relative location of the current
+                    // turn, so CurrentTurn must still be the thrower's and is only advanced
+                    // afterwards.
+                    proxy.GameData.PlayInfo.Pieces[(int)proxy.GameData.RelativeTurnLocation].Add(piecedown);
+                    proxy.GameData.CurrentTurn = GameExtensions.NextDirection(proxy.GameData.CurrentTurn);
+                    break;
+                case ApplicationNotifications.App_Player_YanCek:
+                    // A side draw takes the top piece of the previous player's discard pile; the
+                    // pile must not be empty or RemoveAt fails.
+                    var pieces = proxy.GameData.PlayInfo.Pieces[(int)proxy.GameData.GetRelativePieceLocation(GameExtensions.PreviousDirection(proxy.GameData.CurrentTurn))];
+                    pieces.RemoveAt(pieces.Count-1);
+                    break;
+                case ApplicationNotifications.App_Player_Reflect:
+                    proxy.GameData.Information.ConsoleHistory.Add(notification.Body as string);
+                    break;
+                case ApplicationNotifications.App_Istaka_At:
+                    Piece removedPiece = notification.Body as Piece;
+                    proxy.GameData.PlayInfo.Istaka.Remove(removedPiece);
+                    break;
+            }
+        }
+        #endregion
+
+    }
+}

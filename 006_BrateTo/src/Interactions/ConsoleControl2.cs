@@ -1,0 +1,145 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Input;
+using System.Windows.Media.Animation;
+
+namespace BrateTo.Interactions
+{
+    [TemplatePart(Name = ElementSingleContentName, Type = typeof(ContentControl))]
+    [TemplatePart(Name = ElementFullContentName, Type = typeof(ContentControl))]
+    [TemplateVisualState(Name = "StateVCollapsed", GroupName = "GroupConsoleVisiblity")]
+    [TemplateVisualState(Name = "StateVSingle", GroupName = "GroupConsoleVisiblity")]
+    [TemplateVisualState(Name = "StateVHalf", GroupName = "GroupConsoleVisiblity")]
+    [TemplateVisualState(Name = "StateVFull", GroupName = "GroupConsoleVisiblity")]
+
+    public class ConsoleControl2 : Control
+    {
+         #region Template Parts
+
+        internal const string ElementSingleContentName = "ElementSingleContent";
+        internal const string ElementFullContentName = "ElementFullContent";
+        internal const string ElementConsoleInputName = "ElementConsoleInput";
+
+        #endregion
+
+        #region Properties
+
+        public event RoutedEventHandler RequestConsoleInput;
+
+        public static readonly DependencyProperty CVisibilityProperty =
+            DependencyProperty.Register(
+            "CVisibility",
+            typeof(ConsoleVisibility),
+            typeof(ConsoleControl2),
+            new PropertyMetadata(
+                ConsoleVisibility.Collapsed, OnCVisibilityPropertyChanged
+                )
+            );
+
+
+        public ConsoleVisibility CVisibility
+        {
+            get { return (ConsoleVisibility)GetValue(CVisibilityProperty); }
+            set { SetValue(CVisibilityProperty, value); }
+        }
+
+        public static void OnCVisibilityPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+        {
+           
+            ((ConsoleControl2)obj).UpdateVisualState();
+        }
+
+        #endregion
+
+        #region Constructors
+
+        public ConsoleControl2()
+        {
+            this.DefaultStyleKey = typeof(ConsoleControl2);
+        }
+
+        #endregion
+
+        #region Methods
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+
+            // Connect template parts, if there are any
+            ElementConsoleInput = GetTemplateChild(ElementConsoleInputName) as TextBox;
+
+            // A template without an input box still works, and the console then only displays
+            // content.
+            if (ElementConsoleInput != null)
+                ElementConsoleInput.KeyDown += new KeyEventHandler(ElementConsoleInput_KeyDown);
+
+            UpdateVisualState();
+        }
+
+        void ElementConsoleInput_KeyDown(object sender, KeyEventArgs e)
+        {
+
+
+            if (e.Key == Key.Enter)
+            {
+                // Subscribers run before the box is cleared, so the text is still there during the
+                // call. The event arguments are null.
+                if (RequestConsoleInput != null)
+                    RequestConsoleInput(this, null);
+
+                ElementConsoleInput.Text = "";
+            }
+
+            // A TextBox binding normally writes back only when focus is lost, so the source is
+            // pushed on every key. After Enter this pushes the cleared text.
+            ElementConsoleInput.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+        }
+
+        internal ContentControl ElementSingleContent
+        {
+            get;
+            set;
+        }
+
+        internal ContentControl ElementFullContent
+        {
+            get;
+            set;
+        }
+
+        internal TextBox ElementConsoleInput
+        {
+            get;
+            set;
+        }
+
+        public void UpdateVisualState()
+        {
+            // The state name comes from the current CVisibility value.
+            VisualStateManager.GoToState(this, GetVState(CVisibility), true);
+        }
+
+        public string GetVState(ConsoleVisibility cV)
+        {
+            switch (CVisibility)
+            {
+                case ConsoleVisibility.Collapsed:
+                    return "StateVCollapsed";
+                case ConsoleVisibility.Single:
+                    return "StateVSingle";
+                case ConsoleVisibility.Half:
+                    return "StateVHalf";
+                case ConsoleVisibility.Full:
+                    return "StateVFull";
+                default:
+                    // Values outside the four known cases fall back to the collapsed state.
+                    return "StateVCollapsed";
+            }
+        }
+        #endregion
+
+    }
+}
