@@ -1,6 +1,6 @@
+using System;
 using MiriNia.Util;
 using GCSi.protocols.applications;
-using GCSiSilverlight.protocols.extension;
 
 namespace MiriNia.Okey
 {
@@ -296,8 +296,28 @@ namespace MiriNia.Okey
             }
         }
 
+        private static readonly Random random = new Random();
+
+        /// <summary>
+        /// Empties the stack, orders its tiles at random (Fisher-Yates) and pushes them back.
+        /// </summary>
         public static void shuffle(Stack<OkeyTasIdentifier> pieces)
         {
+            OkeyTasIdentifier[] all = new OkeyTasIdentifier[pieces.Count];
+            for (int i = 0; i < all.Length; i++)
+                all[i] = pieces.Pop();
+            lock (random)
+            {
+                for (int i = all.Length - 1; i > 0; i--)
+                {
+                    int k = random.Next(i + 1);
+                    OkeyTasIdentifier t = all[i];
+                    all[i] = all[k];
+                    all[k] = t;
+                }
+            }
+            foreach (OkeyTasIdentifier t in all)
+                pieces.Push(t);
         }
     }
 }

@@ -1,0 +1,6 @@
+namespace GCSi.protocols
+{
+    public class ChatAppObject
+    {
+    }
+}

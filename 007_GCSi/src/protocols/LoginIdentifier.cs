@@ -1,0 +1,9 @@
+using System;
+
+namespace GCSi.protocols
+{
+    public class LoginIdentifier
+    {
+        public String UserName { get; set; }
+    }
+}
