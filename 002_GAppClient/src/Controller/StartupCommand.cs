@@ -1,5 +1,4 @@
 using GAppClient.Common;
-using GCSiSilverlight.ControlPanel;
 using GBusinessLibrary.Chat.Model;
 using GBusinessLibrary.Common;
 using GBusinessLibrary.Lobby.Model;
@@ -10,7 +9,6 @@ using GBusinessLibrary.Lobby.View;
 using GBusinessLibrary.Main.Model;
 using GBusinessLibrary.Main.View;
 using BrateTo.Main.Common;
-using BrateTo.OkeyControl.Controls;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using System.Windows.Controls;
