@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GBusinessLibrary.Unity;
-using ID = GBusinessLibrary.Unity.IDesignUnity;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 

@@ -5,8 +5,6 @@ using GCSi.protocols;
 using PureMVC.Patterns;
 using BrateTo.Common;
 
-using GBusinessLibrary.Unity;
-using ID = GBusinessLibrary.Unity.IDesignUnity;
 
 namespace GBusinessLibrary.Chat.Model
 {

@@ -13,5 +13,6 @@ namespace GBusinessLibrary.Connection.Common
         public const String CONNECTION_FAILURE = "Connection_Failure";
         public const String LOGIN_SUCCESSFULL = "Login_Successfull";
         public const String LOGIN_FAILURE = "Login_Failure";
+        public const String APP_CONNECTION_ESTABLISHED = "App_Connection_Established";
     }
 }

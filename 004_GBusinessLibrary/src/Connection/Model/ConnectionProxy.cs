@@ -1,6 +1,7 @@
 using System;
 using GBusinessLibrary.Common;
 using GBusinessLibrary.Adapter;
+using GBusinessLibrary.Connection.Common;
 using GCSi.protocols;
 
 namespace GBusinessLibrary.Connection.Model
@@ -52,8 +53,8 @@ namespace GBusinessLibrary.Connection.Model
                     CID = client.rID;
                     // Login_Successfull goes out before App_Connection_Established, so listeners
                     // of the second can rely on the first.
-                    SendNotification(ConnectionNotifications.Login_Successfull, obj.Data);
-                    SendNotification(ConnectionNotifications.App_Connection_Established, obj.Data);
+                    SendNotification(ConnectionNotifications.LOGIN_SUCCESSFULL, obj.Data);
+                    SendNotification(ConnectionNotifications.APP_CONNECTION_ESTABLISHED, obj.Data);
                     break;
             }  
         }

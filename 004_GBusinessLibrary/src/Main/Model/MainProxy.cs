@@ -4,8 +4,6 @@ using GBusinessLibrary.Common;
 using GBusinessLibrary.Lobby.Model;
 using GCSi.protocols;
 
-using GBusinessLibrary.Unity;
-using ID = GBusinessLibrary.Unity.IDesignUnity;
 
 namespace GBusinessLibrary.Main.Model
 {

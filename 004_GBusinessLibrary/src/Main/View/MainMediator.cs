@@ -81,7 +81,7 @@ namespace GBusinessLibrary.Main.View
             {
                 case "App_Connection_Established":
 
-                    proxy.MainData.ConnectionState = ConnectionStates.ConnectionEstablished;
+                    proxy.MainData.ConnectionState = ConnectionStates.Connected;
                     // MainData setters are not relied on to notify, so bindings on ConnectionState
                     // are refreshed by hand.
                     proxy.MainData.NotifyPropertyChanged("ConnectionState");
@@ -90,7 +90,7 @@ namespace GBusinessLibrary.Main.View
 
                 case "App_Connection_Lost":
 
-                    proxy.MainData.ConnectionState = ConnectionStates.ConnectionLost;
+                    proxy.MainData.ConnectionState = ConnectionStates.NotConnected;
                     proxy.MainData.NotifyPropertyChanged("ConnectionState");
 
                     break;

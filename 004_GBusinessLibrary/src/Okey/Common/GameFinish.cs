@@ -28,7 +28,7 @@ namespace GBusinessLibrary.Okey.Common
                        Color = p.Color,
                        Number = p.Number
                    };
-                if (p.Color == TasColor.FAKE)
+                if (p.Color == TasColor.Fake)
                     np = NextPiece(fake, FinishGroupType.SAMECOLORINCREASING);
                 temp.Add(np);
             });
@@ -108,7 +108,7 @@ namespace GBusinessLibrary.Okey.Common
                 return false;
 
             int x = 0;
-            while (pieces[x].Color == TasColor.OKEY)
+            while (pieces[x].Color == TasColor.Okey)
                 if (++x > pieces.Count) return false;
             Piece temp = new Piece()
                     {
@@ -141,7 +141,7 @@ namespace GBusinessLibrary.Okey.Common
         {
             int x = 0;
             // The first non-okey piece is the reference that every piece is compared with.
-            while (pieces[x].Color == TasColor.OKEY)
+            while (pieces[x].Color == TasColor.Okey)
                 if (++x > pieces.Count) return false;
             Piece test = new Piece()
                     {
@@ -157,9 +157,9 @@ namespace GBusinessLibrary.Okey.Common
         }
         public static bool AllDiffColor(List<Piece> pieces, Piece fake)
         {
-            TasColor[] colorlist = { TasColor.RED, TasColor.BLACK, 
-                TasColor.BLUE, 
-                TasColor.YELLOW};
+            TasColor[] colorlist = { TasColor.Red, TasColor.Green, 
+                TasColor.Blue, 
+                TasColor.Yellow};
 
             bool[] colors = new bool[4];
             int count = 0;
@@ -169,12 +169,12 @@ namespace GBusinessLibrary.Okey.Common
             foreach (var v in pieces)
             {
                 var c = v.Color;
-                if (c == TasColor.OKEY)
+                if (c == TasColor.Okey)
                 {
                     count++;
                     continue;
                 }
-                if (c == TasColor.FAKE) 
+                if (c == TasColor.Fake) 
                     c = fake.Color;
                 bool flag = false;
                 for (int i = 0; i < 4; i++)
@@ -204,9 +204,9 @@ namespace GBusinessLibrary.Okey.Common
         public static bool SameCheck(Piece p1, Piece p2, Piece fakep,Func<Piece,Piece,bool> func)
         {
             Piece item = p2;
-            if (p2.Color == TasColor.FAKE)
+            if (p2.Color == TasColor.Fake)
                 item = NextPiece(fakep, FinishGroupType.SAMECOLORINCREASING);
-            if( p1.Color== TasColor.FAKE)
+            if( p1.Color== TasColor.Fake)
                 return func(NextPiece(fakep, FinishGroupType.SAMECOLORINCREASING), item);
             return func(p1, item); 
         }
@@ -220,7 +220,7 @@ namespace GBusinessLibrary.Okey.Common
         }
         public static bool HasOkey(Piece p1, Piece p2)
         {
-            return p1.Color == TasColor.OKEY || p2.Color == TasColor.OKEY;
+            return p1.Color == TasColor.Okey || p2.Color == TasColor.Okey;
         }
         public static Piece NextPiece(Piece p, FinishGroupType t)
         {

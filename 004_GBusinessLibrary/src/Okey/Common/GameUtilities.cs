@@ -30,17 +30,17 @@ namespace GBusinessLibrary.Okey.Common
         }
 
         /// <summary>
-        /// Yields a fixed order, TOP through THROWN, ending with the two non-seat locations ORTA
-        /// and THROWN.
+        /// Yields a fixed order, Top through Fake, ending with the two non-seat locations Center
+        /// and Fake.
         /// </summary>
         public static IEnumerable<PieceLocation> GetLocationEnumerator()
         {
-            yield return PieceLocation.TOP;
-            yield return PieceLocation.RIGHT;
-            yield return PieceLocation.BOTTOM;
-            yield return PieceLocation.LEFT;
-            yield return PieceLocation.ORTA;
-            yield return PieceLocation.THROWN;
+            yield return PieceLocation.Top;
+            yield return PieceLocation.Right;
+            yield return PieceLocation.Bottom;
+            yield return PieceLocation.Left;
+            yield return PieceLocation.Center;
+            yield return PieceLocation.Fake;
 
         }
 
@@ -103,15 +103,15 @@ namespace GBusinessLibrary.Okey.Common
         public static PieceLocation GetRelativePieceLocation(this GameData data, Direction aDirection)
         {
             if (aDirection == data.MyDirection)
-                return PieceLocation.BOTTOM;
+                return PieceLocation.Bottom;
             aDirection = aDirection.NextDirection();
             if (aDirection == data.MyDirection)
-                return PieceLocation.RIGHT;
+                return PieceLocation.Right;
             aDirection = aDirection.NextDirection();
             if (aDirection == data.MyDirection)
-                return PieceLocation.TOP;
+                return PieceLocation.Top;
 
-            return PieceLocation.LEFT;
+            return PieceLocation.Left;
         }
 
         public static Direction NextDirection(this Direction d)
@@ -129,13 +129,14 @@ namespace GBusinessLibrary.Okey.Common
         #region View Convert Methods
 
         /// <summary>
-        /// Black deliberately maps to the transparent None brush, the same as any unlisted colour.
+        /// Back (a face-down tile) deliberately maps to the transparent None brush, the same as any
+        /// unlisted colour.
         /// </summary>
         public static Brush ToColorBrush(this TasColor color)
         {
             switch (color)
             {
-                case TasColor.Black: return TasResources.None;
+                case TasColor.Back: return TasResources.None;
                 case TasColor.Red: return TasResources.Red;
                 case TasColor.Blue: return TasResources.Blue;
                 case TasColor.Green: return TasResources.Green;

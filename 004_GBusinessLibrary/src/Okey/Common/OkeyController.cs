@@ -83,7 +83,7 @@ namespace GBusinessLibrary.Okey.Common
 
             if (PlayerState.Can(PState.DRAW))
             {
-                if (loc == PieceLocation.THROW)
+                if (loc == PieceLocation.Left)
                     return OResult.Allow;
                 else
                 {

@@ -37,14 +37,14 @@ namespace GBusinessLibrary.Okey.Model
             {
                 // Demote the outgoing player before _currentTurn changes, because CurrentPlayer is
                 // derived from it.
-                if (CurrentPlayer != null && CurrentPlayer.SeatState == PlayerStates.Playing)
-                    CurrentPlayer.SeatState = PlayerStates.Active;
+                if (CurrentPlayer != null && CurrentPlayer.SeatState == PlayerStates.TurnTime)
+                    CurrentPlayer.SeatState = PlayerStates.Playing;
 
                 _currentTurn = value;
 
-                // Only an Active seat becomes Playing; seats in other states keep them.
-                if (CurrentPlayer != null && CurrentPlayer.SeatState == PlayerStates.Active)
-                    CurrentPlayer.SeatState = PlayerStates.Playing;
+                // Only a Playing seat gets the TurnTime; seats in other states keep them.
+                if (CurrentPlayer != null && CurrentPlayer.SeatState == PlayerStates.Playing)
+                    CurrentPlayer.SeatState = PlayerStates.TurnTime;
             }
 
         }

@@ -115,7 +115,7 @@ namespace GBusinessLibrary.Okey.Model
                 PieceLocation location = ((int)obj.Data).ToPieceLocation();
                 // Drawing from the centre and drawing from the side send different notifications,
                 // and neither includes a piece.
-                if (location == PieceLocation.ORTA)
+                if (location == PieceLocation.Center)
                 {
                     SendNotification(GameNotifications.APP_PLAYER_ORTACEK);
                 }
@@ -149,7 +149,7 @@ namespace GBusinessLibrary.Okey.Model
 
         internal void RequestGameReady()
         {
-            ObjectSender.ChangePlayerState(ResourceID, PlayerStates.READY.Convert());
+            ObjectSender.ChangePlayerState(ResourceID, PlayerStates.Ready.Convert());
         }
     }
 }

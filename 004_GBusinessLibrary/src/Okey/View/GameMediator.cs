@@ -55,8 +55,8 @@ namespace GBusinessLibrary.Okey.View
             GameProxy proxy = RetrieveMultiProxy(GameProxy.NAME) as GameProxy;
             Game.RequestConsoleInput += (sender,args) => proxy.ConsoleCommandRequest();
             Game.RequestGameReady += (sender, args) => proxy.RequestGameReady();
-            Game.RequestCenterPiece += (sender, args) => proxy.PTasCek(PieceLocation.OrtaYigin);
-            Game.RequestSidePiece += (sender, args) => proxy.PTasCek(PieceLocation.YanYigin);
+            Game.RequestCenterPiece += (sender, args) => proxy.PTasCek(PieceLocation.Center);
+            Game.RequestSidePiece += (sender, args) => proxy.PTasCek(PieceLocation.Left);
             // The dropped piece travels as the event's Data and is cast to Piece; anything else
             // reaches PTasAt as null.
             Game.RequestDropPiece += (sender, args) => proxy.PTasAt(args.Data as Piece);
