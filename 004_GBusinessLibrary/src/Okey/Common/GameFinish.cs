@@ -16,10 +16,12 @@ namespace GBusinessLibrary.Okey.Common
         /// <summary>
         /// Classifies one group. It works on copies, so the caller's pieces are not changed. Each
         /// FAKE piece becomes the fake piece's successor: with fake RED 5 it counts as RED 6, and
-        /// with fake RED 13 it counts as RED 1.
+        /// with fake RED 13 it counts as RED 1. The group returned holds the caller's pieces, fakes
+        /// as they are, since the server looks for them in the rack.
         /// </summary>
         public static FinishGroup DefineGroup(List<Piece> pieces, Piece fake)
         {
+            List<Piece> given = pieces;
             List<Piece> temp = new List<Piece>();
             pieces.ForEach(delegate(Piece p)
             {
@@ -38,7 +40,7 @@ namespace GBusinessLibrary.Okey.Common
 
             // Fewer than three pieces never form a group.
             if (pieces.Count < 3)
-                return new FinishGroup(pieces,type);
+                return new FinishGroup(given,type);
 
             // Same number is tried before runs, so a group that fits both is reported as
             // SAMENUMBER. More than five pieces that fit nothing may still split into several
@@ -51,7 +53,7 @@ namespace GBusinessLibrary.Okey.Common
                 type = FinishGroupType.SAMECOLORDECREASING;
             else if (pieces.Count > 5)
                 type = FinishGroupType.CANDIVIDE;
-            return new FinishGroup(pieces, type);
+            return new FinishGroup(given, type);
         }
         /// <summary>
         /// Splits a long group into consecutive parts that are each a valid group, or returns null.
@@ -79,9 +81,9 @@ namespace GBusinessLibrary.Okey.Common
                     FinishGroup f = DefineGroup(first, fake);
                     FinishGroup s = DefineGroup(second, fake);
 
-                    // A first part that forms no group ends the search, so longer first parts are
-                    // not tried.
-                    if (f.FinishType == FinishGroupType.UNKNOWN)
+                    // A first part that forms no group (UNKNOWN, or CANDIVIDE once it is six long)
+                    // ends the search, since no longer first part forms one either.
+                    if (f.FinishType == FinishGroupType.UNKNOWN || f.FinishType == FinishGroupType.CANDIVIDE)
                         return null;
 
                     List<FinishGroup> flist =  DefineComposed(s, fake);
@@ -233,8 +235,8 @@ namespace GBusinessLibrary.Okey.Common
             return np;
         }
         /// <summary>
-        /// Increasing wraps 13 to 1. Decreasing gives -1 below 1, which no piece numbered 1 to 13
-        /// matches, so runs never wrap downwards. Any other type gives -1.
+        /// Increasing wraps 13 to 1 and decreasing wraps 1 to 13, as the server's rules do, so a
+        /// run reads the same either way. Any other type gives -1.
         /// </summary>
         public static int NextNumber(int current, FinishGroupType t)
         {
@@ -243,7 +245,7 @@ namespace GBusinessLibrary.Okey.Common
             {
                 next = current - 1;
                 if (next == 0)
-                    next = -1;
+                    next = 13;
             }
             else if(t == FinishGroupType.SAMECOLORINCREASING)
             {

@@ -97,8 +97,9 @@ namespace GBusinessLibrary.Okey.Common
         }
 
         /// <summary>
-        /// Steps forward from the given seat until it reaches MyDirection. Equal is BOTTOM, one
-        /// step is RIGHT, two steps is TOP, and anything else is LEFT.
+        /// Steps forward from the given seat until it reaches MyDirection. Equal is Bottom, one
+        /// step is Left (the seat before mine, whose discards I draw), two steps is Top, and
+        /// anything else is Right.
         /// </summary>
         public static PieceLocation GetRelativePieceLocation(this GameData data, Direction aDirection)
         {
@@ -106,12 +107,12 @@ namespace GBusinessLibrary.Okey.Common
                 return PieceLocation.Bottom;
             aDirection = aDirection.NextDirection();
             if (aDirection == data.MyDirection)
-                return PieceLocation.Right;
+                return PieceLocation.Left;
             aDirection = aDirection.NextDirection();
             if (aDirection == data.MyDirection)
                 return PieceLocation.Top;
 
-            return PieceLocation.Left;
+            return PieceLocation.Right;
         }
 
         public static Direction NextDirection(this Direction d)
