@@ -21,7 +21,7 @@ namespace PureMVC.Patterns
 
         public Mediator(String mediatorName, Object viewComponent)
         {
-            _mediatorName = mediatorName ?? NAME;
+            _mediatorName = mediatorName;
             ViewComponent = viewComponent;
         }
 

@@ -16,7 +16,7 @@ namespace PureMVC.Patterns
 
         public Proxy(String proxyName, Object data)
         {
-            _proxyName = proxyName ?? NAME;
+            _proxyName = proxyName;
             Data = data;
         }
 
