@@ -67,10 +67,10 @@ namespace MiriNia.Okey
                 {
                     if (!pieceslist.Remove(groupitem.Group[i]))
                         return false;
-                    // Color 5 tiles in the group are rewritten in place to the fake tile, which
-                    // changes the caller's finish data.
+                    // Color 5 tiles in the group are rewritten in place to the tile after the fake,
+                    // the one they stand for, which changes the caller's finish data.
                     if (groupitem.Group[i].Color == 5)
-                        groupitem.Group[i] = fake;
+                        groupitem.Group[i] = NextPiece(fake);
                 }
 
             }
@@ -117,9 +117,8 @@ namespace MiriNia.Okey
             // i is -1 after the countdown, so checking starts at index 0.
             while ((i = i + 1) < pieces.Length)
             {
-                // Only color is compared; number order comes from the repeated stepping of
-                // compare.
-                if (!ApplyFake(compare, pieces[i], fake, SameColor))
+                // Color and number are compared against the stepped value of compare.
+                if (!ApplyFake(compare, pieces[i], fake, Equals))
                     return false;
                 compare = func(compare);
             }
