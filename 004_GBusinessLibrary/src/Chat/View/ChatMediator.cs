@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using GBusinessLibrary.Chat.Common;
 using GBusinessLibrary.Chat.Model;
 using BrateTo.Chat;
-using GBusinessLibrary.Unity;
-using ID = GBusinessLibrary.Unity.IDesignUnity;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 

@@ -5,8 +5,6 @@ using BrateTo.Main;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 
-using GBusinessLibrary.Unity;
-using ID = GBusinessLibrary.Unity.IDesignUnity;
 
 namespace GBusinessLibrary.Connection.View
 {

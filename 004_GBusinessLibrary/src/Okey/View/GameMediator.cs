@@ -35,16 +35,16 @@ namespace GBusinessLibrary.Okey.View
             //thus they will follow modeling notifications
             return PrepareListNotificationInterests(new List<string>
                 {
-                    ApplicationNotifications.App_Game_Info,
-                    ApplicationNotifications.App_Game_Start,
-                    ApplicationNotifications.App_Player_Bit,
-                    ApplicationNotifications.App_Player_ChangeState,
-                    ApplicationNotifications.App_Player_OrtaCek,
-                    ApplicationNotifications.App_Player_SenCek,
-                    ApplicationNotifications.App_Player_TasAt,
-                    ApplicationNotifications.App_Player_YanCek,
-                    ApplicationNotifications.App_Player_Reflect,
-                    ApplicationNotifications.App_Istaka_At
+                    GameNotifications.APP_GAME_INFO,
+                    GameNotifications.APP_GAME_START,
+                    GameNotifications.APP_PLAYER_BIT,
+                    GameNotifications.APP_PLAYER_CHANGESTATE,
+                    GameNotifications.APP_PLAYER_ORTACEK,
+                    GameNotifications.APP_PLAYER_SENCEK,
+                    GameNotifications.APP_PLAYER_TAS_AT,
+                    GameNotifications.APP_PLAYER_YANCEK,
+                    GameNotifications.APP_PLAYER_REFLECT,
+                    GameNotifications.APP_ISTAKA_AT
                 });
         }
         public GameMediator(string rid, GameControl viewComponent)
@@ -74,10 +74,10 @@ namespace GBusinessLibrary.Okey.View
         {
             switch (notification.Name)
             {
-                case ApplicationNotifications.App_Game_Info:
+                case GameNotifications.APP_GAME_INFO:
                     Game.DataContext = proxy.GameData;
                     break;
-                case ApplicationNotifications.App_Game_Start:
+                case GameNotifications.APP_GAME_START:
                     proxy.GameData.PlayInfo = notification.Body as GamePlay;
                     proxy.GameData.NotifyPropertyChanged("PlayInfo");
 
@@ -85,7 +85,7 @@ namespace GBusinessLibrary.Okey.View
                     proxy.GameData.CurrentTurn = proxy.GameData.RoundTurn;
                     proxy.Controller.GStart();
                     break;
-                case ApplicationNotifications.App_Player_Bit:
+                case GameNotifications.APP_PLAYER_BIT:
                     proxy.GameData.WinGame(proxy.GameData.CurrentPlayer.ClientID, 2);
                     if (proxy.Controller.IsMyTurn())
                         proxy.Controller.PlayerState.Throw();
@@ -93,13 +93,13 @@ namespace GBusinessLibrary.Okey.View
                     // starts with the next seat.
                     proxy.GameData.RoundTurn = GameExtensions.NextDirection(proxy.GameData.RoundTurn);
                     break;
-                case ApplicationNotifications.App_Player_ChangeState:
+                case GameNotifications.APP_PLAYER_CHANGESTATE:
                     Player player = notification.Body as Player;
                     proxy.GameData.UpdatePlayer(player);
                     break;
-                case ApplicationNotifications.App_Player_OrtaCek:
+                case GameNotifications.APP_PLAYER_ORTACEK:
                     break;
-                case ApplicationNotifications.App_Player_SenCek:
+                case GameNotifications.APP_PLAYER_SENCEK:
                     // The local state machine only advances when the draw is ours; the piece is
                     // added to the rack in every case.
                     if (proxy.Controller.IsMyTurn())
@@ -109,7 +109,7 @@ namespace GBusinessLibrary.Okey.View
                     Piece piecesen = notification.Body as Piece;
                     proxy.GameData.PlayInfo.Istaka.Add(piecesen);
                     break;
-                case ApplicationNotifications.App_Player_TasAt:
+                case GameNotifications.APP_PLAYER_TAS_AT:
                     if (proxy.Controller.IsMyTurn())
                     {
                         proxy.Controller.PlayerState.Throw();
@@ -124,16 +124,16 @@ namespace GBusinessLibrary.Okey.View
                     proxy.GameData.PlayInfo.Pieces[(int)proxy.GameData.RelativeTurnLocation].Add(piecedown);
                     proxy.GameData.CurrentTurn = GameExtensions.NextDirection(proxy.GameData.CurrentTurn);
                     break;
-                case ApplicationNotifications.App_Player_YanCek:
+                case GameNotifications.APP_PLAYER_YANCEK:
                     // A side draw takes the top piece of the previous player's discard pile; the
                     // pile must not be empty or RemoveAt fails.
                     var pieces = proxy.GameData.PlayInfo.Pieces[(int)proxy.GameData.GetRelativePieceLocation(GameExtensions.PreviousDirection(proxy.GameData.CurrentTurn))];
                     pieces.RemoveAt(pieces.Count-1);
                     break;
-                case ApplicationNotifications.App_Player_Reflect:
+                case GameNotifications.APP_PLAYER_REFLECT:
                     proxy.GameData.Information.ConsoleHistory.Add(notification.Body as string);
                     break;
-                case ApplicationNotifications.App_Istaka_At:
+                case GameNotifications.APP_ISTAKA_AT:
                     Piece removedPiece = notification.Body as Piece;
                     proxy.GameData.PlayInfo.Istaka.Remove(removedPiece);
                     break;
