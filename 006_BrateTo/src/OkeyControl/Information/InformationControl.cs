@@ -43,7 +43,7 @@ namespace BrateTo.OkeyControl.Information
             set;
         }
 
-        public ConsoleControl2 ElementConsoleControl2
+        public ConsoleControl ElementConsoleControl2
         {
             get;
             set;
@@ -61,9 +61,9 @@ namespace BrateTo.OkeyControl.Information
             ElementConsoleButton = GetTemplateChild(ElementConsoleButtonName) as Button;
             ElementConsoleButton.Click += new RoutedEventHandler(ElementConsoleButton_Click);
 
-            // Both casts read the same template part, so a template provides one console type or
-            // the other, and the unmatched cast leaves its property null.
-            ElementConsoleControl2 = GetTemplateChild(ElementConsoleControlName) as ConsoleControl2;
+            // One console type now: both properties hold the same part, so the first branch below
+            // always runs and the ...2 paths are only reached with no console in the template.
+            ElementConsoleControl2 = GetTemplateChild(ElementConsoleControlName) as ConsoleControl;
             ElementConsoleControl = GetTemplateChild(ElementConsoleControlName) as ConsoleControl;
             // Console input is wired to GameParent only when the control already sits under a
             // GameControl at template time; otherwise the event stays unhooked.
@@ -88,8 +88,8 @@ namespace BrateTo.OkeyControl.Information
 
         void ElementConsoleButton_Click(object sender, RoutedEventArgs e)
         {
-            // The first console type cycles through four sizes, while the second only toggles
-            // between Collapsed and Single.
+            // A console in the template cycles through four sizes; the Collapsed/Single toggle
+            // below is only reached without one.
             if (ElementConsoleControl != null)
                 SwitchConsoleState();
             else { 

@@ -14,7 +14,7 @@ namespace BrateTo.Interactions
     [TemplateVisualState(Name = "StateVHalf", GroupName = "GroupConsoleVisiblity")]
     [TemplateVisualState(Name = "StateVFull", GroupName = "GroupConsoleVisiblity")]
 
-    public class ConsoleControl2 : Control
+    public class ConsoleControl : Control
     {
          #region Template Parts
 
@@ -32,7 +32,7 @@ namespace BrateTo.Interactions
             DependencyProperty.Register(
             "CVisibility",
             typeof(ConsoleVisibility),
-            typeof(ConsoleControl2),
+            typeof(ConsoleControl),
             new PropertyMetadata(
                 ConsoleVisibility.Collapsed, OnCVisibilityPropertyChanged
                 )
@@ -48,16 +48,16 @@ namespace BrateTo.Interactions
         public static void OnCVisibilityPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
            
-            ((ConsoleControl2)obj).UpdateVisualState();
+            ((ConsoleControl)obj).UpdateVisualState();
         }
 
         #endregion
 
         #region Constructors
 
-        public ConsoleControl2()
+        public ConsoleControl()
         {
-            this.DefaultStyleKey = typeof(ConsoleControl2);
+            this.DefaultStyleKey = typeof(ConsoleControl);
         }
 
         #endregion
@@ -85,8 +85,9 @@ namespace BrateTo.Interactions
 
             if (e.Key == Key.Enter)
             {
-                // Subscribers run before the box is cleared, so the text is still there during the
-                // call. The event arguments are null.
+                // The whole text is pushed to the source first (a key's own push runs before the
+                // box takes that key), so subscribers read it. The event arguments are null.
+                ElementConsoleInput.GetBindingExpression(TextBox.TextProperty).UpdateSource();
                 if (RequestConsoleInput != null)
                     RequestConsoleInput(this, null);
 
