@@ -30,6 +30,9 @@ namespace GBi
             while (true)
             {
                 String cmd = Console.ReadLine();
+                // At the end of the input the bot stops reading and plays on until it is ended.
+                if (cmd == null)
+                    System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
                 // Splits on single spaces into at most 10 parts, so the tenth part keeps any
                 // further spaces; repeated spaces yield empty parts that shift the argument
                 // positions.

@@ -36,21 +36,25 @@ namespace GBi
             args.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(host), port);
             args.UserToken = soc;
 
-            soc.ConnectAsync(args);
+            // ConnectAsync returns false when it completed at once and then raises no Completed.
+            if (!soc.ConnectAsync(args))
+                e_Completed(soc, args);
         }
 
         /// <summary>
-        /// Runs on a socket completion thread. A failed connect only prints the error and leaves
-        /// any earlier connection in place.
+        /// Runs on a socket completion thread, or on the caller's when the connect completed at
+        /// once. A failed connect only prints the error and leaves any earlier connection in place.
         /// </summary>
         static void e_Completed(object sender, SocketAsyncEventArgs e)
         {
             if (e.SocketError == SocketError.Success)
             {
-                // Replacing x here routes all later sends to the new socket.
-                x = new ClientXmlConnection(e.UserToken as Socket);
-                x.OnObjectReceived += new ClientXmlConnection.ObjectReceived(x_OnObjectReceived);
-                x.BeginReceive();
+                // Replacing x here routes all later sends to the new socket. The connection is set
+                // up before it is published, as two connects may complete at once.
+                ClientXmlConnection c = new ClientXmlConnection(e.UserToken as Socket);
+                c.OnObjectReceived += new ClientXmlConnection.ObjectReceived(x_OnObjectReceived);
+                c.BeginReceive();
+                x = c;
             }
             else
             {

@@ -71,7 +71,8 @@ namespace GSi.network
 
         void _stream_Completed(SocketAsyncEventArgs e)
         {
-            if (e.SocketError == SocketError.Success)
+            // A receive of 0 bytes means the peer closed the connection.
+            if (e.SocketError == SocketError.Success && (e.BytesTransferred > 0 || e.LastOperation != SocketAsyncOperation.Receive))
             {
                 if (e.LastOperation == SocketAsyncOperation.Receive)
                 {
@@ -87,7 +88,7 @@ namespace GSi.network
             else
             {
                 if (OnConnectionException != null)
-                    OnConnectionException(new Exception(e.SocketError.ToString()));
+                    OnConnectionException(new Exception(e.SocketError == SocketError.Success ? "Connection closed" : e.SocketError.ToString()));
             }
         }
 

@@ -105,15 +105,17 @@ namespace GSi.network
         public void SendBytesAsync(Byte[] bs, int offset, int count)
         {
             sent.SetBuffer(bs, offset, count);
-            // If SendAsync completes synchronously it returns false and Completed is not raised,
-            // so the completion would be missed here; the same holds for ReceiveAsync.
-            _csocket.SendAsync(sent);
+            // SendAsync returns false when it completed at once and then raises no Completed, so
+            // the completion is handed on here; the same holds for ReceiveAsync.
+            if (!_csocket.SendAsync(sent))
+                sent_Completed(_csocket, sent);
         }
 
         public void ReceiveBytesAsync(Byte[] outbuffer, int offset, int count)
         {
             received.SetBuffer(outbuffer, offset, count);
-            _csocket.ReceiveAsync(received);
+            if (!_csocket.ReceiveAsync(received))
+                received_Completed(_csocket, received);
         }
 
         public event CompletedEventHandler Completed;
