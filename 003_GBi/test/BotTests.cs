@@ -153,7 +153,7 @@ namespace GBiTest
             Assert.IsTrue(Until(b, "list", b, "t3 Okey_AppType", 10), b.Output());
             Thread.Sleep(300);
             b.Dispose();
-            server.WaitFor("ann (" + id + ") closed (Connection closed)", 1);
+            server.WaitFor("ann (" + id + ") closed (", 1);
         }
     }
 

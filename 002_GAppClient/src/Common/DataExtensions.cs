@@ -19,7 +19,7 @@ namespace GAppClient.Common
         /// </summary>
         public static MainData Initialize(this MainData data)
         {
-            data.ConnectionState = ConnectionStates.Disconnected;
+            data.ConnectionState = ConnectionStates.NotConnected;
 
             data.SideOptions = new SideOptions()
             {

@@ -3,7 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using GBusinessLibrary.Common;
 using GBusinessLibrary.Connection.Model;
-using GCSi.network;
+using GSi.network;
 using GCSi.protocols;
 using PureMVC.Patterns;
 

@@ -87,8 +87,10 @@ namespace GSi.network
             }
             else
             {
+                // A closed connection is told as a reset, so that every failure carries its
+                // SocketError.
                 if (OnConnectionException != null)
-                    OnConnectionException(new Exception(e.SocketError == SocketError.Success ? "Connection closed" : e.SocketError.ToString()));
+                    OnConnectionException(new SocketException((int)(e.SocketError == SocketError.Success ? SocketError.ConnectionReset : e.SocketError)));
             }
         }
 

@@ -33,7 +33,7 @@ namespace GSi.network {
         }
     }
 
-    internal class ClientXmlConnection
+    internal class ClientXmlConnection : IDisposable
     {
         private const int BEGIN_RECEIVE = 3;
         private const int END_RECEIVE = 4;
@@ -41,9 +41,14 @@ namespace GSi.network {
 
         public delegate void ObjectReceived(Object o);
         public delegate void ConnectionException(Exception e);
+        public delegate void SocketFailure(SocketError e);
 
         public event ObjectReceived OnObjectReceived;
         public event ConnectionException OnConnectionException;
+        /// <summary>
+        /// Raised, after OnConnectionException, when the failure is the socket's own.
+        /// </summary>
+        public event SocketFailure OnSocketError;
 
         /// <summary>
         /// The send and receive buffers are fixed at this size; a message larger than this cannot
@@ -55,6 +60,7 @@ namespace GSi.network {
         private byte[] buffer;
         private MemoryStream _stream;
 
+        private Socket _socket;
         private ClientConnection _connection;
         private XmlSerializer _bodyserializer;
 
@@ -64,6 +70,7 @@ namespace GSi.network {
         public ClientXmlConnection(Socket s)
         {
             _bodyserializer = new XmlSerializer(typeof(xmlbody));
+            _socket = s;
             _connection = new ClientConnection(s);
             _connection.OnDataReceived += new ClientConnection.DataReceive(_connection_OnDataReceived);
             _connection.OnConnectionException += new ClientConnection.ConnectionException(_connection_OnConnectionException);
@@ -82,6 +89,10 @@ namespace GSi.network {
             if (OnConnectionException != null)
             {
                 OnConnectionException(e);
+            }
+            if (e is SocketException && OnSocketError != null)
+            {
+                OnSocketError(((SocketException)e).SocketErrorCode);
             }
         }
 
@@ -185,6 +196,11 @@ namespace GSi.network {
             m_rstate = END_RECEIVE;
         }
 
+        public void Dispose()
+        {
+            _socket.Close();
+        }
+
         protected virtual void NotifyException(Exception e)
         {
             if (OnConnectionException != null)
@@ -194,6 +210,8 @@ namespace GSi.network {
         }
     }
 
+#if !SILVERLIGHT
+    // Silverlight has no Semaphore; its client sends through ClientXmlConnection.
     internal class BufferedXmlConnection : ClientXmlConnection
     {
         private struct SendCouple
@@ -287,4 +305,5 @@ namespace GSi.network {
             }
         }
     }
+#endif
 }

@@ -4,6 +4,8 @@ using System.Net;
 
 namespace GSi.network
 {
+#if !SILVERLIGHT
+    // Silverlight sockets can't listen; its client compiles only ClientStreamConnection.
     class ServerStreamConnection
     {
         public delegate void SocketAccepted(Socket s);
@@ -61,6 +63,7 @@ namespace GSi.network
 
         public event SocketAccepted OnSocketAccept;
     }
+#endif
 
     class ClientStreamConnection
     {
