@@ -49,7 +49,9 @@ namespace GAppClient.ObjectSender
             saea.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(Host), Convert.ToInt32(Port));
             // The token carries the object to send once connected. Null means connect only.
             saea.UserToken = obj;
-            s.ConnectAsync(saea);
+            // ConnectAsync returns false when it completed at once and then raises no Completed.
+            if (!s.ConnectAsync(saea))
+                e_Completed(s, saea);
         }
 
         void e_Completed(object sender, SocketAsyncEventArgs e)
