@@ -20,9 +20,11 @@ namespace MiriNiaTest
         private OkeyApplicationHandler table;
         private List<PropertyChangedEventArgs> events;
 
-        private static OkeyApplicationHandler NewTable(int owner, out List<PropertyChangedEventArgs> events)
+        private int points = 10;
+
+        private OkeyApplicationHandler NewTable(int owner, out List<PropertyChangedEventArgs> events)
         {
-            OkeyOptionsIdentifier options = new OkeyOptionsIdentifier() { OwnerSide = owner, RoundTurn = owner, TurnSide = owner, GamePoints = 10 };
+            OkeyOptionsIdentifier options = new OkeyOptionsIdentifier() { OwnerSide = owner, RoundTurn = owner, TurnSide = owner, GamePoints = points };
             OkeyApplicationHandler t = new OkeyApplicationHandler(new ApplicationIdentifier() { rID = "t1", Type = "Okey_AppType", sub = options }, ids[owner]);
             List<PropertyChangedEventArgs> list = new List<PropertyChangedEventArgs>();
             t.PropertyChanged += (sender, args) => list.Add(args);
@@ -164,15 +166,8 @@ namespace MiriNiaTest
         [TestMethod]
         public void FinishIsCheckedAndPointsAreDeducted()
         {
-            // A deal is random: take the first table whose opener holds a group of three.
-            FinishGroupIdentifier group = null;
+            FinishGroupIdentifier group = FindFinish();
             OkeyStartIdentifier opener = Deal()[0];
-            for (int tries = 0; (group = FindGroup(Hand(opener))) == null; tries++)
-            {
-                Assert.IsTrue(tries < 500);
-                Start();
-                opener = Deal()[0];
-            }
             OkeyTasIdentifier indicator = opener.Pieces[5];
             OkeyTasIdentifier okey = new OkeyTasIdentifier(indicator.Color, indicator.Number % 13 + 1);
             OkeyTasIdentifier atilan = Hand(opener).First(t => !group.Group.Contains(t));
@@ -191,6 +186,38 @@ namespace MiriNiaTest
                 Assert.AreEqual(10 - lost, table.Players[i].CPoints);
             Assert.AreEqual(8, Named("Start").Count, "the next round is dealt");
             Assert.AreEqual(1, Turn());
+        }
+
+        [TestMethod]
+        public void AFinishToZeroEndsTheGameAndTheNextOneStarts()
+        {
+            points = 2;
+            Start();
+            FinishGroupIdentifier group = FindFinish();
+            table.bit(new OkeyFinishIdentifier() { Groups = new[] { group }, Atilan = Hand(Deal()[0]).First(t => !group.Group.Contains(t)) });
+            Assert.AreEqual(4, Named("Start").Count, "no round after the game's end");
+            Assert.IsTrue(table.Players.All(p => p.State == (int)LState.Sat));
+            for (int i = 0; i < 4; i++)
+                table.changestate((int)LState.Ready, i);
+            Assert.AreEqual(8, Named("Start").Count);
+            Assert.AreEqual(1, Turn(), "the next seat opens the next game");
+            OkeyStartIdentifier opener = (OkeyStartIdentifier)Named("Start").Skip(4).Single(e => e.Side == 1).Value;
+            table.tasat(opener.Istaka[0]);
+            Assert.AreEqual(1, Named("TasAt").Count);
+        }
+
+        /// <summary>
+        /// A deal is random: takes the first table whose opener holds a group of three.
+        /// </summary>
+        private FinishGroupIdentifier FindFinish()
+        {
+            FinishGroupIdentifier group;
+            for (int tries = 0; (group = FindGroup(Hand(Deal()[0]))) == null; tries++)
+            {
+                Assert.IsTrue(tries < 500);
+                Start();
+            }
+            return group;
         }
 
         /// <summary>Three tiles of one number in three suits (type 1), or a run of one suit (type 2).</summary>

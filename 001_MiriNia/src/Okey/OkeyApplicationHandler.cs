@@ -115,8 +115,13 @@ namespace MiriNia.Okey
             }
         }
 
+        /// <summary>
+        /// The finish ended the round, so the opening seat moves on, as in the game state, for the
+        /// next game.
+        /// </summary>
         private void gameend()
         {
+            m_game.Options.RoundTurn = GameFunctions.nextside(m_game.Options.RoundTurn);
             interruptplayers();
             m_gamestate.EndGame();
         }
