@@ -74,7 +74,12 @@ namespace GSi.network
             // A receive of 0 bytes means the peer closed the connection.
             if (e.SocketError == SocketError.Success && (e.BytesTransferred > 0 || e.LastOperation != SocketAsyncOperation.Receive))
             {
-                if (e.LastOperation == SocketAsyncOperation.Receive)
+                if (e.LastOperation == SocketAsyncOperation.Receive && e.BytesTransferred < e.Count)
+                {
+                    // A block may arrive in pieces: the rest is received into the same place.
+                    _stream.ReceiveBytesAsync(m_rbuffer, e.Offset + e.BytesTransferred, e.Count - e.BytesTransferred);
+                }
+                else if (e.LastOperation == SocketAsyncOperation.Receive)
                 {
                     //OnBytesReceive
                     _stream_OnBytesReceive();
