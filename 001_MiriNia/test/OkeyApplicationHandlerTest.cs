@@ -153,14 +153,14 @@ namespace MiriNiaTest
             }
             Assert.AreEqual(48, draws);
             Assert.AreEqual(8, Named("Start").Count);
-            // The next seat opens the new round, and the turn the table and the deal agree on.
-            OkeyStartIdentifier opener = (OkeyStartIdentifier)Named("Start").Skip(4).Single(e => e.Side == 1).Value;
+            // The same seat opens the new round, and the turn the table and the deal agree on.
+            OkeyStartIdentifier opener = (OkeyStartIdentifier)Named("Start").Skip(4).Single(e => e.Side == 0).Value;
             Assert.AreEqual(15, Hand(opener).Length);
-            Assert.AreEqual(1, Turn());
+            Assert.AreEqual(0, Turn());
             int discards = Named("TasAt").Count;
             table.tasat(opener.Istaka[0]);
             Assert.AreEqual(discards + 1, Named("TasAt").Count);
-            Assert.AreEqual(2, Turn());
+            Assert.AreEqual(1, Turn());
         }
 
         [TestMethod]

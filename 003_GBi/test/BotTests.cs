@@ -137,6 +137,30 @@ namespace GBiTest
         }
 
         [TestMethod]
+        public void ATableFilledAgainAfterASeatIsLeftIsDealtAndPlayedOn()
+        {
+            Program[] t = Table("t4");
+            foreach (Program b in t)
+                b.Say("changestate t4 2");
+            server.WaitFor("Okey_Tas_At t4 side 0", 1);
+            // South leaves on West's turn; the game is suspended and a new bot takes the seat.
+            t[2].Dispose();
+            server.WaitFor(" closed (", 1);
+            t[2] = Bot("t4p4");
+            t[2].Say("join t4 SOUTH");
+            server.WaitFor("Okey_Game_Join t4", 5);
+            int before = server.Count("Okey_Tas_At t4");
+            foreach (Program b in t)
+                b.Say("changestate t4 2");
+            // The table keeps its opener, and every bot takes it from the table.
+            server.WaitFor("t4: new round dealt, side 0 opens", 2);
+            server.WaitFor("Okey_Tas_At t4", before + 5);
+            List<String> discards = server.Lines("Okey_Tas_At t4");
+            for (int i = 0; i < 5; i++)
+                StringAssert.Contains(discards[before + i], "Okey_Tas_At t4 side " + i % 4 + " tile ");
+        }
+
+        [TestMethod]
         public void SendReachesTheServer()
         {
             Bot("ann").Say("send Hello t9 Destination_App string hi");

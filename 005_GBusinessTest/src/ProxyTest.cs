@@ -204,23 +204,25 @@ namespace GBusinessTest
         {
             string rid = "t6";
             var bench = new Bench(GameNotifications.APP_PLAYER_YANCEK + rid, GameNotifications.APP_PLAYER_ORTACEK + rid,
-                GameNotifications.APP_PLAYER_CHANGESTATE + rid, GameNotifications.APP_PLAYER_REFLECT + rid);
+                GameNotifications.APP_PLAYER_CHANGESTATE + rid, GameNotifications.APP_PLAYER_REFLECT + rid, GameNotifications.APP_PLAYER_BIT + rid);
             GameProxy proxy = Bench.OpenTable(rid, "c6", 0, 0);
 
             Bench.Receive("Okey_Tas_Cek", "Destination_App", rid, 0);
             Bench.Receive("Okey_Tas_Cek", "Destination_App", rid, 1);
             Bench.Receive("Okey_Change_State", "Destination_App", rid, new OkeyPlayerIdentifier { Side = 3, ID = "o3", State = 1, CPoints = 14 });
             Bench.Receive("Okey_Reflect_Observers", "Destination_App", rid, "hello");
+            Bench.Receive("Okey_Bit", "Destination_App", rid, new OkeyFinishIdentifier { Atilan = new OkeyTasIdentifier(2, 6) });
             proxy.GameData.Information.ConsoleCommand = "say hi";
             proxy.ConsoleCommandRequest();
 
-            CollectionAssert.AreEqual(new[] { GameNotifications.APP_PLAYER_YANCEK, GameNotifications.APP_PLAYER_ORTACEK, GameNotifications.APP_PLAYER_CHANGESTATE, GameNotifications.APP_PLAYER_REFLECT },
+            CollectionAssert.AreEqual(new[] { GameNotifications.APP_PLAYER_YANCEK, GameNotifications.APP_PLAYER_ORTACEK, GameNotifications.APP_PLAYER_CHANGESTATE, GameNotifications.APP_PLAYER_REFLECT, GameNotifications.APP_PLAYER_BIT },
                 bench.Notes.Select(n => n.Name.Substring(0, n.Name.Length - rid.Length)).ToArray());
             var player = (Player)bench.Notes[2].Body;
             Assert.AreEqual(Direction.East, player.SeatDirection);
             Assert.AreEqual(PlayerStates.Busy, player.SeatState);
             Assert.AreEqual(14, player.RoundPoints);
             Assert.AreEqual("hello", bench.Notes[3].Body);
+            Assert.AreEqual("R6", Name((Piece)bench.Notes[4].Body), "the finishing tile, for the points");
             ObjectIdentifier reflect = bench.Sent.Single();
             Assert.AreEqual("Okey_Reflect_Observers", reflect.Request);
             Assert.AreEqual("say hi", reflect.Data);

@@ -117,6 +117,9 @@ namespace MiriNia.Okey
                 {
                     curresult = new OkeyResult();
                     EndRound();
+                    // A finish moves the opening seat on by one; a round whose centre ran out
+                    // keeps it.
+                    RoundTurn = GameFunctions.nextside(RoundTurn);
                 }
                 else
                 {
@@ -157,8 +160,6 @@ namespace MiriNia.Okey
             if (m_gamestate == GameStates.RoundEnded)
                 return;
             m_gamestate = GameStates.RoundEnded;
-            // Each ended round moves the opening seat on by one.
-            RoundTurn = GameFunctions.nextside(RoundTurn);
         }
 
         internal void EndGame() 

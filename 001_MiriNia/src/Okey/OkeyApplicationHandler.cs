@@ -50,11 +50,11 @@ namespace MiriNia.Okey
                 // The turn moves on only after a discard the game state accepts.
                 m_game.Options.TurnSide = GameFunctions.nextside(m_game.Options.TurnSide);
                 NotifyPropertyChanged("TasAt", t, side);
-                // A RoundEnded result here means the draw stack ran out, so the opening seat moves
-                // on, as in the game state, and a new round is dealt without deducting points.
+                // A RoundEnded result here means the draw stack ran out, so a new round is dealt by
+                // the same opening seat without deducting points.
                 if (p.Result == (int)GameStates.RoundEnded)
                 {
-                    nextround();
+                    roundstart();
                 }
             }
         }

@@ -186,6 +186,8 @@ namespace GBi
         {
             m_istaka = osi.Istaka;
             m_pieces = osi.Pieces;
+            // Every deal is opened by the table's RoundTurn.
+            m_game.Options.TurnSide = m_game.Options.RoundTurn;
             // When this player moves first, the discard happens at once, with no draw before it.
             if (IsTurn(myside))
             {
@@ -235,8 +237,9 @@ namespace GBi
 
         public void PlayerBit()
         {
-            // A round finishing hands the turn to the side after RoundTurn.
-            m_game.Options.TurnSide = GameFunctions.nextside(m_game.Options.RoundTurn);
+            // A round finishing moves RoundTurn on by one, as the table does; the next deal gives
+            // it the turn.
+            m_game.Options.RoundTurn = GameFunctions.nextside(m_game.Options.RoundTurn);
         }
         private void IstakaTasAt()
         {

@@ -84,7 +84,7 @@ namespace GBusinessLibrary.Okey.Model
             if (obj.Request == "Okey_Bit")
             {
                 OkeyFinishIdentifier fi = (OkeyFinishIdentifier)obj.Data;
-                SendNotification(GameNotifications.APP_PLAYER_BIT);
+                SendNotification(GameNotifications.APP_PLAYER_BIT, fi.Atilan.Convert());
             }
             else if (obj.Request == "Okey_Game_Info")
             {

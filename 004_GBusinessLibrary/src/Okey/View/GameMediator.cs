@@ -86,7 +86,12 @@ namespace GBusinessLibrary.Okey.View
                     proxy.Controller.GStart();
                     break;
                 case GameNotifications.APP_PLAYER_BIT:
-                    proxy.GameData.WinGame(proxy.GameData.CurrentPlayer.ClientID, 2);
+                    // Finishing with the okey, the tile after the indicator, or with the okey
+                    // colour costs the others 4 points, otherwise 2, as the table counts.
+                    Piece atilan = notification.Body as Piece;
+                    Piece okey = GameFinish.NextPiece(proxy.GameData.PlayInfo.Pieces[(int)PieceLocation.Fake][0], FinishGroupType.SAMECOLORINCREASING);
+                    bool isokey = atilan.Color == TasColor.Okey || (atilan.Color == okey.Color && atilan.Number == okey.Number);
+                    proxy.GameData.WinGame(proxy.GameData.CurrentPlayer.ClientID, isokey ? 4 : 2);
                     if (proxy.Controller.IsMyTurn())
                         proxy.Controller.PlayerState.Throw();
                     // After a win the opening turn moves one direction on, so the next round
