@@ -26,8 +26,9 @@ namespace MiriNia
         /// </summary>
         public void NotifyPropertyChanged(string property, object args, int side)
         {
-            if (propertyChanged != null)
-                propertyChanged(this, new PropertyChangedEventArgs(property, args, side));
+            PropertyChangedEventHandler handler = propertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(property, args, side));
         }
 
 

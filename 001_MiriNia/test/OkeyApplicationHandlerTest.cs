@@ -172,7 +172,8 @@ namespace MiriNiaTest
             OkeyTasIdentifier okey = new OkeyTasIdentifier(indicator.Color, indicator.Number % 13 + 1);
             OkeyTasIdentifier atilan = Hand(opener).First(t => !group.Group.Contains(t));
 
-            // Refused: two tiles are no group, and tiles not in hand are no group.
+            // Refused: no groups, two tiles are no group, and tiles not in hand are no group.
+            table.bit(new OkeyFinishIdentifier() { Groups = new FinishGroupIdentifier[0], Atilan = atilan });
             table.bit(new OkeyFinishIdentifier() { Groups = new[] { new FinishGroupIdentifier() { Group = group.Group.Take(2).ToArray(), FinishType = group.FinishType } }, Atilan = atilan });
             table.bit(new OkeyFinishIdentifier() { Groups = new[] { new FinishGroupIdentifier() { Group = new[] { new OkeyTasIdentifier(4, 1), new OkeyTasIdentifier(4, 2), new OkeyTasIdentifier(4, 3) }, FinishType = 2 } }, Atilan = atilan });
             Assert.AreEqual(0, Named("Bit").Count);

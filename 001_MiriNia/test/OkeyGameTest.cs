@@ -45,5 +45,16 @@ namespace MiriNiaTest
             Assert.IsTrue(Finish(2, T(2, 6), T(2, 7), T(5, 0)));
             Assert.IsFalse(Finish(1, T(1, 7), T(3, 7), T(5, 0)), "not the indicator's number");
         }
+
+        [TestMethod]
+        public void RemovingTheOnlyTileEmptiesTheList()
+        {
+            MiriNia.Util.List<OkeyTasIdentifier> hand = new MiriNia.Util.List<OkeyTasIdentifier>();
+            hand.Add(T(1, 8));
+            Assert.IsTrue(hand.Remove(T(1, 8)));
+            hand.Add(T(3, 9));
+            Assert.AreEqual(T(3, 9), hand.RemoveLast());
+            Assert.AreEqual(0, hand.Count);
+        }
     }
 }

@@ -33,10 +33,12 @@ namespace MiriNia.Okey
 
         /// <summary>
         /// First confirms that the declared groups use only tiles from the hand, then checks the
-        /// rule for each group.
+        /// rule for each group. A finish with no groups is refused.
         /// </summary>
         public static bool checkfinish(OkeyTasIdentifier[] pieces, OkeyTasIdentifier fake, OkeyFinishIdentifier finishdata)
         {
+            if (finishdata.Groups == null || finishdata.Groups.Length == 0)
+                return false;
             if (!initialcheck(pieces, fake, finishdata))
                 return false;
             foreach (FinishGroupIdentifier groupitem in finishdata.Groups)

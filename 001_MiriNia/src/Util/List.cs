@@ -83,10 +83,9 @@ namespace MiriNia.Util
                     Count--;
                     curr.prev.next = curr.next;
                     curr.next.prev = curr.prev;
-                    // If the only node is removed, head points back to itself and Count drops to
-                    // zero while head stays non-null.
+                    // Removing the only node empties the list.
                     if (curr == head)
-                        head = head.next;
+                        head = Count == 0 ? null : head.next;
                     return true;
                 }
                 curr = curr.next;
