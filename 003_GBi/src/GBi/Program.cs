@@ -59,6 +59,8 @@ namespace GBi
             else
             {
                 Console.WriteLine("Connect error" + e.SocketError);
+                (e.UserToken as Socket).Close();
+                e.Dispose();
             }
         }
 

@@ -114,9 +114,9 @@ namespace GSi.network {
                     _instream.SetLength(streamsize);
 
                     xmlbody b = (xmlbody)o;
-                    // A count above 1 means the body holds a list sent by SendObjectsAsync, which
-                    // is delivered one object at a time.
-                    if (b.count > 1)
+                    // A list sent by SendObjectsAsync is delivered one object at a time, whatever
+                    // its count.
+                    if (b.o is List<Object>)
                     {
                         List<object> os = b.o as List<Object>;
                         foreach (Object o1 in os)
@@ -259,7 +259,16 @@ namespace GSi.network {
             else
             {
                 buflock.Release();
-                base.SendObjectAsync(data);
+                try
+                {
+                    base.SendObjectAsync(data);
+                }
+                catch
+                {
+                    // A send that failed before it went out frees the connection for the next.
+                    _connection_OnDataSent();
+                    throw;
+                }
             }
         }
 
@@ -277,7 +286,16 @@ namespace GSi.network {
             else
             {
                 buflock.Release();
-                base.SendObjectsAsync(data);
+                try
+                {
+                    base.SendObjectsAsync(data);
+                }
+                catch
+                {
+                    // A send that failed before it went out frees the connection for the next.
+                    _connection_OnDataSent();
+                    throw;
+                }
             }
         }
 

@@ -37,11 +37,12 @@ namespace GSi.network
         public void AcceptAsync()
         {
             acceptEventArgs = new SocketAsyncEventArgs();
-            // Giving a buffer to AcceptAsync makes the accept wait for the first data from the
-            // client, which lands in bcache, before it completes.
-            acceptEventArgs.SetBuffer(bcache, 0, cachesize);
+            // No buffer is given, so the client's first data stays on the accepted socket for
+            // its own receive.
             acceptEventArgs.Completed += new EventHandler<SocketAsyncEventArgs>(e_Completed);
-            _serverSocket.AcceptAsync(acceptEventArgs);
+            // AcceptAsync returns false when it completed at once and then raises no Completed.
+            if (!_serverSocket.AcceptAsync(acceptEventArgs))
+                e_Completed(_serverSocket, acceptEventArgs);
         }
         public Socket Accept()
         {
