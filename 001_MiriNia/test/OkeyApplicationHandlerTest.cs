@@ -237,16 +237,30 @@ namespace MiriNiaTest
         }
 
         [TestMethod]
-        public void LeavingSuspendsTheGame()
+        public void LeavingSuspendsTheGameAndAFilledTableResumesIt()
         {
             OkeyStartIdentifier[] deal = Deal();
+            OkeyTasIdentifier discard = deal[0].Istaka[0];
+            table.tasat(discard);
             table.leave(ids[2]);
             Assert.AreEqual("NO_ID", table.getid(2));
             Assert.AreEqual((int)LState.None, table.Players[2].State);
             Assert.IsTrue(new[] { 0, 1, 3 }.All(i => table.Players[i].State == (int)LState.Sat));
-            Assert.IsFalse(table.isturn(ids[0]));
-            table.tasat(deal[0].Istaka[0]);
-            Assert.AreEqual(0, Named("TasAt").Count);
+            Assert.IsFalse(table.isturn(ids[1]));
+            table.tascek(1);
+            Assert.AreEqual(0, Named("TasCek").Count);
+
+            // A new player takes the seat; the same round goes on, with its racks, turn and discard.
+            table.sit("c4", 2);
+            for (int i = 0; i < 4; i++)
+                table.changestate((int)LState.Ready, i);
+            Assert.AreEqual(8, Named("Start").Count);
+            OkeyStartIdentifier[] resumed = Deal();
+            for (int i = 0; i < 4; i++)
+                CollectionAssert.AreEqual(deal[i].Istaka, resumed[i].Istaka);
+            Assert.AreEqual(14, Hand(resumed[0]).Length, "the discarded slot is empty");
+            Assert.AreEqual(discard, resumed[1].Pieces[0]);
+            Assert.AreEqual(1, Turn());
         }
     }
 }

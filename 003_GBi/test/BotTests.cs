@@ -137,7 +137,7 @@ namespace GBiTest
         }
 
         [TestMethod]
-        public void ATableFilledAgainAfterASeatIsLeftIsDealtAndPlayedOn()
+        public void ATableFilledAgainAfterASeatIsLeftResumesAndPlaysOn()
         {
             Program[] t = Table("t4");
             foreach (Program b in t)
@@ -152,12 +152,13 @@ namespace GBiTest
             int before = server.Count("Okey_Tas_At t4");
             foreach (Program b in t)
                 b.Say("changestate t4 2");
-            // The table keeps its opener, and every bot takes it from the table.
-            server.WaitFor("t4: new round dealt, side 0 opens", 2);
+            // The round goes on from West, and every bot, the new one too, keeps that turn.
+            server.WaitFor("t4: round resumed, side 1 to play", 1);
             server.WaitFor("Okey_Tas_At t4", before + 5);
             List<String> discards = server.Lines("Okey_Tas_At t4");
             for (int i = 0; i < 5; i++)
-                StringAssert.Contains(discards[before + i], "Okey_Tas_At t4 side " + i % 4 + " tile ");
+                StringAssert.Contains(discards[before + i], "Okey_Tas_At t4 side " + (i + 1) % 4 + " tile ");
+            Assert.AreEqual(1, server.Count("new round dealt"), server.Output());
         }
 
         [TestMethod]

@@ -153,6 +153,8 @@ namespace MiriNia.Okey
 
         public OkeyTasIdentifier FakePiece { get { return m_pieces[5]; } }
 
+        public bool Suspended { get { return m_gamestate == GameStates.Suspended; } }
+
         public PlayerState TurnPlayer { get { return m_players[Turn]; } }
 
         internal void EndRound()

@@ -132,6 +132,12 @@ namespace MiriNia.Okey
             {
                 m_gamestate = GameState.NewGame(m_game.Options);
             }
+            else if (m_gamestate.Suspended)
+            {
+                // A round suspended by a leave resumes with its racks, turn and points.
+                roundstart();
+                return;
+            }
             else
             {
                 m_gamestate.NewGame();

@@ -33,8 +33,8 @@ namespace MiriNia.Okey
         }
 
         /// <summary>
-        /// A successful discard only marks the tile's slot as empty; the slot keeps the old tile
-        /// until the next draw writes over it.
+        /// A successful discard empties the tile's slot, so a resumed round shows the rack as it
+        /// is; the next draw fills it.
         /// </summary>
         public bool TasAt(OkeyTasIdentifier t)
         {
@@ -45,6 +45,7 @@ namespace MiriNia.Okey
                     {
                         PiecePlayState = SHOULD_DRAW;
                         EmptyPieceIdx = i;
+                        Pieces[i] = new OkeyTasIdentifier();
                         return true;
                     }
             }

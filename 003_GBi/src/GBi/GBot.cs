@@ -186,12 +186,20 @@ namespace GBi
         {
             m_istaka = osi.Istaka;
             m_pieces = osi.Pieces;
-            // Every deal is opened by the table's RoundTurn.
-            m_game.Options.TurnSide = m_game.Options.RoundTurn;
-            // When this player moves first, the discard happens at once, with no draw before it.
+            // A deal, with no discards yet, is opened by the table's RoundTurn; a round resumed
+            // after a leave keeps its turn.
+            if (Array.FindIndex(m_pieces, 0, 4, delegate(OkeyTasIdentifier t) { return t.Color != 0; }) == -1)
+                m_game.Options.TurnSide = m_game.Options.RoundTurn;
+            // When this player moves first, the discard happens at once, with no draw before it;
+            // a resumed rack with an empty slot draws first.
             if (IsTurn(myside))
             {
-                playlogic();
+                if (Array.Exists(m_istaka, delegate(OkeyTasIdentifier t) { return t.Color == 0; }))
+                {
+                    if (tasCek != null) { tasCek(5); }
+                }
+                else
+                    playlogic();
             }
         }
 

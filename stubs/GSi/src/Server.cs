@@ -217,7 +217,10 @@ namespace GSi
                         Send(o, new ObjectIdentifier("Okey_Change_State", "Destination_App", t.ID, args.Value));
                     break;
                 case "Start":
-                    if (args.Side == 0)
+                    // A round resumed after a leave already has discards (slots 0-3).
+                    if (args.Side == 0 && Array.FindIndex(((OkeyStartIdentifier)args.Value).Pieces, 0, 4, delegate(OkeyTasIdentifier p) { return p.Color != 0; }) != -1)
+                        Console.WriteLine(t.ID + ": round resumed, side " + t.Handler.Info.Options.TurnSide + " to play");
+                    else if (args.Side == 0)
                         Console.WriteLine(t.ID + ": new round dealt, side " + t.Handler.Info.Options.TurnSide + " opens");
                     ToSide(t, args.Side, "Okey_Game_Start", args.Value);
                     break;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using PureMVC.Interfaces;
 using GBusinessLibrary.Common;
 using BrateTo.OkeyControl.Enumerations;
@@ -81,9 +82,14 @@ namespace GBusinessLibrary.Okey.View
                     proxy.GameData.PlayInfo = notification.Body as GamePlay;
                     proxy.GameData.NotifyPropertyChanged("PlayInfo");
 
-                    // A new game begins with the turn held by whoever opens the current round.
-                    proxy.GameData.CurrentTurn = proxy.GameData.RoundTurn;
+                    // A deal, with no discards yet, begins with the turn held by whoever opens the
+                    // current round; a round resumed after a leave keeps its turn, and a rack of 14
+                    // on my turn draws first.
+                    if (proxy.GameData.PlayInfo.Pieces.Take(4).All(pile => pile.Count == 0))
+                        proxy.GameData.CurrentTurn = proxy.GameData.RoundTurn;
                     proxy.Controller.GStart();
+                    if (proxy.GameData.PlayInfo.Istaka.Count < 15)
+                        proxy.Controller.PlayerState.Throw();
                     break;
                 case GameNotifications.APP_PLAYER_BIT:
                     // Finishing with the okey, the tile after the indicator, or with the okey
