@@ -56,7 +56,7 @@ namespace GBusinessTest
             Bench.Receive("Client_Left", "Destination_Client", null, "c1");
             Bench.Receive("QueryInfo_Application", "Destination_Client", null, new GenericContainer
             {
-                Data = new List<object> { new ApplicationIdentifier { rID = "t1", Type = "Okey_AppType", sub = game } }
+                Data = new List<object> { new ApplicationIdentifier { rID = "t1", Type = "Okey_AppType", sub = game }, new ApplicationIdentifier { rID = "a2", Type = "Other_AppType", sub = "x" } }
             });
             Bench.Receive("Okey_Change_State", "Destination_App", "t1", new OkeyPlayerIdentifier { Side = 3, ID = "c3", State = 2, CPoints = 20 });
 

@@ -87,11 +87,11 @@ namespace GBusinessLibrary.Lobby.Model
                     if (!(obj.Data is GenericContainer)) return;
                         var containerApp = (obj.Data as GenericContainer).Data;
                         var gList = new ObservableCollection<Game>();        
-                        // SkipWhile only drops leading entries, so once the first Okey application
-                        // is reached, any later application of another type is still converted.
+                        // Only Okey applications are converted; applications of another type are
+                        // left out wherever they stand.
                         containerApp.SkipWhile(gamec => !(gamec is ApplicationIdentifier))
                                     .Cast<ApplicationIdentifier>()
-                                    .SkipWhile(ai => ai.Type != "Okey_AppType")
+                                    .Where(ai => ai.Type == "Okey_AppType")
                                     .Aggregate(gList, (list, ai) => { list.Add(((OkeyGameIdentifier)ai.sub).Convert(ai.rID)); return list; });
                         SendNotification(LobbyNotifications.Game_QueryList, gList);
                      break;

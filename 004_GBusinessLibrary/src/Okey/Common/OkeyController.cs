@@ -107,6 +107,8 @@ namespace GBusinessLibrary.Okey.Common
                 if (!PlayerState.Can(PState.THROW))
                     return OResult.Deny;
             }
+            else
+                return OResult.NullResult;
             var data = new FinishData();
             data.Data = new List<FinishGroup>();
             var fakepiece = Okey.PlayInfo.Pieces[5][0];
@@ -168,7 +170,7 @@ namespace GBusinessLibrary.Okey.Common
                     PieceState = DRAW;
                     return THROW;
                 }
-                return THROW;
+                return DRAW;
             }
 
             public bool Can(bool flag)
