@@ -12,6 +12,7 @@ namespace GAppClient.ObjectSender
     public class NetworkConnection : IObjectSender, IDisposable
     {
         private Socket m_socket;
+        private readonly object m_lock = new object();
         private ClientXmlConnection _networkconnection;
 
         public string Host { get; set; }
@@ -43,7 +44,9 @@ namespace GAppClient.ObjectSender
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             m_socket = s;
             SocketAsyncEventArgs saea = new SocketAsyncEventArgs();
-            saea.Completed += new EventHandler<SocketAsyncEventArgs>(e_Completed);
+            // The completion gets the socket of its own connect, since m_socket may hold a later
+            // one by then.
+            saea.Completed += delegate(object sender, SocketAsyncEventArgs e) { e_Completed(s, e); };
             // Host must be an IP literal, because IPAddress.Parse rejects host names. Port must be
             // numeric, or Convert.ToInt32 throws.
             saea.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(Host), Convert.ToInt32(Port));
@@ -56,22 +59,37 @@ namespace GAppClient.ObjectSender
 
         void e_Completed(object sender, SocketAsyncEventArgs e)
         {
-            if (e.SocketError == SocketError.Success)
+            // Connects made at once may complete at once: the first one to take the lock makes
+            // the connection.
+            lock (m_lock)
             {
-                Facade.Instance.SendNotification("Connection_Successfull");
-                _networkconnection = new ClientXmlConnection(m_socket);
-                _networkconnection.OnObjectReceived += _networkconnection_OnObjectReceived;
-                _networkconnection.OnSocketError += _networkconnection_OnSocketError;
-                _networkconnection.BeginReceive();
+                if (e.SocketError == SocketError.Success && _networkconnection != null)
+                {
+                    // A connect made while this one was pending connected first: its connection is
+                    // kept, this socket closed, and the pending message goes over that connection.
+                    ((Socket)sender).Close();
+                    if (e.UserToken is ObjectIdentifier)
+                        _networkconnection.SendObjectAsync(e.UserToken);
+                }
+                else if (e.SocketError == SocketError.Success)
+                {
+                    Facade.Instance.SendNotification("Connection_Successfull");
+                    _networkconnection = new ClientXmlConnection((Socket)sender);
+                    _networkconnection.OnObjectReceived += _networkconnection_OnObjectReceived;
+                    _networkconnection.OnSocketError += _networkconnection_OnSocketError;
+                    _networkconnection.BeginReceive();
 
-                // A pending message is sent only after receiving has started, and only if it is an
-                // ObjectIdentifier.
-                if(e.UserToken != null && e.UserToken is ObjectIdentifier)
-                    _networkconnection.SendObjectAsync(e.UserToken);
-            }
-            else
-            {
-                Facade.Instance.SendNotification("Connection_Failure", e.SocketError);
+                    // A pending message is sent only after receiving has started, and only if it
+                    // is an ObjectIdentifier.
+                    if(e.UserToken != null && e.UserToken is ObjectIdentifier)
+                        _networkconnection.SendObjectAsync(e.UserToken);
+                }
+                else
+                {
+                    ((Socket)sender).Close();
+                    Facade.Instance.SendNotification("Connection_Failure", e.SocketError);
+                    e.Dispose();
+                }
             }
         }
 
