@@ -87,7 +87,8 @@ namespace BrateTo.Interactions
             {
                 // The whole text is pushed to the source first (a key's own push runs before the
                 // box takes that key), so subscribers read it. The event arguments are null.
-                ElementConsoleInput.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+                if (ElementConsoleInput.GetBindingExpression(TextBox.TextProperty) != null)
+                    ElementConsoleInput.GetBindingExpression(TextBox.TextProperty).UpdateSource();
                 if (RequestConsoleInput != null)
                     RequestConsoleInput(this, null);
 
@@ -95,8 +96,10 @@ namespace BrateTo.Interactions
             }
 
             // A TextBox binding normally writes back only when focus is lost, so the source is
-            // pushed on every key. After Enter this pushes the cleared text.
-            ElementConsoleInput.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+            // pushed on every key. After Enter this pushes the cleared text. A box whose Text is
+            // not bound has nothing to push.
+            if (ElementConsoleInput.GetBindingExpression(TextBox.TextProperty) != null)
+                ElementConsoleInput.GetBindingExpression(TextBox.TextProperty).UpdateSource();
         }
 
         internal ContentControl ElementSingleContent

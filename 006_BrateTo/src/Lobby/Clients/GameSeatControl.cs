@@ -146,8 +146,10 @@ namespace BrateTo.Lobby.Clients
             // Connect template parts, if there are any
             ElementProfilePresenter = GetTemplateChild(ElementProfilePresenterName) as ContentPresenter;
             ElementEmptySeat = GetTemplateChild(ElementEmptySeatName) as FrameworkElement;
-            // Only clicks on the empty-seat part can start a join request.
-            ElementEmptySeat.MouseLeftButtonDown += new MouseButtonEventHandler(ElementEmptySeat_MouseLeftButtonDown);
+            // Only clicks on the empty-seat part can start a join request; a template without
+            // that part shows the seat only.
+            if (ElementEmptySeat != null)
+                ElementEmptySeat.MouseLeftButtonDown += new MouseButtonEventHandler(ElementEmptySeat_MouseLeftButtonDown);
             
             
             // State changes made before the template was applied had no parts to switch, so the

@@ -67,7 +67,8 @@ namespace BrateTo.OkeyControl.Panels
 
         public static void OnRowGapPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
-           
+            // The bottom-row offset is computed during measure.
+            (obj as IstakaPanel).InvalidateMeasure();
         }
 
         #endregion
