@@ -11,7 +11,6 @@ namespace GAppClient.ObjectSender
 {
     public class NetworkConnection : IObjectSender, IDisposable
     {
-        private Socket m_socket;
         private readonly object m_lock = new object();
         private ClientXmlConnection _networkconnection;
 
@@ -42,10 +41,8 @@ namespace GAppClient.ObjectSender
             Facade.Instance.SendNotification("Connection_Connecting");
 
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            m_socket = s;
             SocketAsyncEventArgs saea = new SocketAsyncEventArgs();
-            // The completion gets the socket of its own connect, since m_socket may hold a later
-            // one by then.
+            // The completion gets the socket of its own connect, as several may be pending.
             saea.Completed += delegate(object sender, SocketAsyncEventArgs e) { e_Completed(s, e); };
             // Host must be an IP literal, because IPAddress.Parse rejects host names. Port must be
             // numeric, or Convert.ToInt32 throws.
@@ -63,21 +60,22 @@ namespace GAppClient.ObjectSender
             // the connection.
             lock (m_lock)
             {
-                if (e.SocketError == SocketError.Success && _networkconnection != null)
+                if (e.SocketError == SocketError.Success)
                 {
-                    // A connect made while this one was pending connected first: its connection is
-                    // kept, this socket closed, and the pending message goes over that connection.
-                    ((Socket)sender).Close();
-                    if (e.UserToken is ObjectIdentifier)
-                        _networkconnection.SendObjectAsync(e.UserToken);
-                }
-                else if (e.SocketError == SocketError.Success)
-                {
-                    Facade.Instance.SendNotification("Connection_Successfull");
-                    _networkconnection = new ClientXmlConnection((Socket)sender);
-                    _networkconnection.OnObjectReceived += _networkconnection_OnObjectReceived;
-                    _networkconnection.OnSocketError += _networkconnection_OnSocketError;
-                    _networkconnection.BeginReceive();
+                    if (_networkconnection != null)
+                    {
+                        // A connect made while this one was pending connected first: its
+                        // connection is kept and this socket closed.
+                        ((Socket)sender).Close();
+                    }
+                    else
+                    {
+                        Facade.Instance.SendNotification("Connection_Successfull");
+                        _networkconnection = new ClientXmlConnection((Socket)sender);
+                        _networkconnection.OnObjectReceived += _networkconnection_OnObjectReceived;
+                        _networkconnection.OnSocketError += _networkconnection_OnSocketError;
+                        _networkconnection.BeginReceive();
+                    }
 
                     // A pending message is sent only after receiving has started, and only if it
                     // is an ObjectIdentifier.

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
@@ -81,14 +82,15 @@ namespace BrateTo.Interactions
 
         void ElementConsoleInput_KeyDown(object sender, KeyEventArgs e)
         {
-
+            // A box whose Text is not bound has nothing to push.
+            BindingExpression input = ElementConsoleInput.GetBindingExpression(TextBox.TextProperty);
 
             if (e.Key == Key.Enter)
             {
                 // The whole text is pushed to the source first (a key's own push runs before the
                 // box takes that key), so subscribers read it. The event arguments are null.
-                if (ElementConsoleInput.GetBindingExpression(TextBox.TextProperty) != null)
-                    ElementConsoleInput.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+                if (input != null)
+                    input.UpdateSource();
                 if (RequestConsoleInput != null)
                     RequestConsoleInput(this, null);
 
@@ -96,10 +98,9 @@ namespace BrateTo.Interactions
             }
 
             // A TextBox binding normally writes back only when focus is lost, so the source is
-            // pushed on every key. After Enter this pushes the cleared text. A box whose Text is
-            // not bound has nothing to push.
-            if (ElementConsoleInput.GetBindingExpression(TextBox.TextProperty) != null)
-                ElementConsoleInput.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+            // pushed on every key. After Enter this pushes the cleared text.
+            if (input != null)
+                input.UpdateSource();
         }
 
         internal ContentControl ElementSingleContent

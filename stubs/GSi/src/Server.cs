@@ -218,10 +218,10 @@ namespace GSi
                     break;
                 case "Start":
                     // A round resumed after a leave already has discards (slots 0-3).
-                    if (args.Side == 0 && Array.FindIndex(((OkeyStartIdentifier)args.Value).Pieces, 0, 4, delegate(OkeyTasIdentifier p) { return p.Color != 0; }) != -1)
-                        Console.WriteLine(t.ID + ": round resumed, side " + t.Handler.Info.Options.TurnSide + " to play");
-                    else if (args.Side == 0)
-                        Console.WriteLine(t.ID + ": new round dealt, side " + t.Handler.Info.Options.TurnSide + " opens");
+                    if (args.Side == 0)
+                        Console.WriteLine(t.ID + (Array.FindIndex(((OkeyStartIdentifier)args.Value).Pieces, 0, 4, delegate(OkeyTasIdentifier p) { return p.Color != 0; }) != -1
+                            ? ": round resumed, side " + t.Handler.Info.Options.TurnSide + " to play"
+                            : ": new round dealt, side " + t.Handler.Info.Options.TurnSide + " opens"));
                     ToSide(t, args.Side, "Okey_Game_Start", args.Value);
                     break;
                 case "TasCekInfo":

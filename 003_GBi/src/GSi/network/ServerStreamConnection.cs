@@ -11,14 +11,11 @@ namespace GSi.network
         public delegate void SocketAccepted(Socket s);
 
         Socket _serverSocket;
-        int cachesize = 2048;
-        byte[] bcache;
 
         SocketAsyncEventArgs acceptEventArgs;
 
         public ServerStreamConnection()
         {
-            bcache = new byte[cachesize];
             _serverSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         }
 
