@@ -57,16 +57,14 @@ namespace MiriNia.Okey
             if (m_gamestate != GameStates.Playing)
                 return null;
             // The discard is checked only against the hand; the tile is not removed from Pieces.
-            bool success = TurnPlayer.TasAt(t);
-            if (success)
+            if (TurnPlayer.TasAt(t))
             {
                 // The discard is kept as that seat's last tile, and the next seat can take it with
                 // where 0.
                 m_pieces[Turn] = t;
                 OkeyResult curresult = new OkeyResult();
                 // The round ends when the draw stack is empty after a discard.
-                bool result = RollTurn();
-                if (!result)
+                if (!RollTurn())
                 {
                     EndRound();
                 }
@@ -108,12 +106,9 @@ namespace MiriNia.Okey
                 return null;
             OkeyResult curresult = null;
             // A finish is allowed only while holding 15 tiles, that is, when a discard is due.
-            bool success = TurnPlayer.AllowTasAt();
-            bool finish;
-            if (success)
+            if (TurnPlayer.AllowTasAt())
             {
-                finish = OkeyGame.checkfinish(TurnPlayer.Pieces, FakePiece, f);
-                if (finish)
+                if (OkeyGame.checkfinish(TurnPlayer.Pieces, FakePiece, f))
                 {
                     curresult = new OkeyResult();
                     EndRound();

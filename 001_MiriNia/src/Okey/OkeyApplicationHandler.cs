@@ -35,9 +35,8 @@ namespace MiriNia.Okey
             OkeyResult p = m_gamestate.PTasCek(where);
             if (p != null)
             {
-                OkeyTasIdentifier tas = (OkeyTasIdentifier)p.Data;
                 NotifyPropertyChanged("TasCek", where, side);
-                NotifyPropertyChanged("TasCekInfo", tas, side);
+                NotifyPropertyChanged("TasCekInfo", p.Data, side);
             }
         }
 
@@ -68,8 +67,7 @@ namespace MiriNia.Okey
                 NotifyPropertyChanged("Bit", f, side);
                 // Points use the finishing discard and the current fake before the next round
                 // deals a new one.
-                bool isgameend = OkeyGame.calculatepoints(m_game, f.Atilan, m_gamestate.FakePiece);
-                if (isgameend)
+                if (OkeyGame.calculatepoints(m_game, f.Atilan, m_gamestate.FakePiece))
                 {
                     gameend();
                 }

@@ -153,8 +153,8 @@ namespace MiriNia.Okey
         /// </summary>
         public static bool AllDifColorTest(OkeyTasIdentifier[] pieces, OkeyTasIdentifier fake)
         {
-            int[] cc = new int[4] { 2, 3, 8, 1 };
-            bool[] ccf = new bool[4];
+            int[] colors = new int[4] { 2, 3, 8, 1 };
+            bool[] colorfound = new bool[4];
             int countset = 0;
             foreach (OkeyTasIdentifier item in pieces)
             {
@@ -168,19 +168,19 @@ namespace MiriNia.Okey
                 {
                     color = fake.Color;
                 }
-                bool compare = false;
+                bool found = false;
                 for (int i = 0; i < 4; i++)
                 {
-                    if (color == cc[i])
+                    if (color == colors[i])
                     {
-                        if (ccf[i])
+                        if (colorfound[i])
                             return false;
-                        ccf[i] = true;
-                        compare = true;
+                        colorfound[i] = true;
+                        found = true;
                         break;
                     }
                 }
-                if (!compare)
+                if (!found)
                 {
                     return false;
                 }
@@ -256,26 +256,24 @@ namespace MiriNia.Okey
         {
             Stack<OkeyTasIdentifier> centrepieces = new Stack<OkeyTasIdentifier>();
             OkeyTasIdentifier[] tasarray = new OkeyTasIdentifier[6];
-            PlayerState[] state_pieces = new PlayerState[4];
+            PlayerState[] players = new PlayerState[4];
 
             getpiecestash(centrepieces);
             shuffle(centrepieces);
 
             // The fake tile is taken from the stack before dealing, so it is never in a hand.
-            OkeyTasIdentifier fake = centrepieces.Pop();
-            tasarray[5] = fake;
+            tasarray[5] = centrepieces.Pop();
             for (int i = 0; i < 4; i++)
             {
                 OkeyTasIdentifier[] istaka = new OkeyTasIdentifier[15];
                 for (int k = 0; k < 14; k++)
                 {
-                    OkeyTasIdentifier popped = centrepieces.Pop();
-                    istaka[k] = popped;
+                    istaka[k] = centrepieces.Pop();
                 }
-                state_pieces[i] = new PlayerState(istaka);
+                players[i] = new PlayerState(istaka);
             }
-            state_pieces[cturn].OneExtra(centrepieces.Pop());
-            game.SetGameState(centrepieces, tasarray, state_pieces);
+            players[cturn].OneExtra(centrepieces.Pop());
+            game.SetGameState(centrepieces, tasarray, players);
         }
 
         /// <summary>

@@ -9,11 +9,11 @@ namespace MiriNia.Util
     public class List<T>
     {
         private Node<T> head;
-        private int c;
+        private int count;
         public int Count
         {
-            get { return c; }
-            private set { c = value; }
+            get { return count; }
+            private set { count = value; }
         }
         public List()
         {
