@@ -10,10 +10,10 @@ namespace BrateTo.Interactions
 {
     [TemplatePart(Name = ElementSingleContentName, Type = typeof(ContentControl))]
     [TemplatePart(Name = ElementFullContentName, Type = typeof(ContentControl))]
-    [TemplateVisualState(Name = "StateVCollapsed", GroupName = "GroupConsoleVisiblity")]
-    [TemplateVisualState(Name = "StateVSingle", GroupName = "GroupConsoleVisiblity")]
-    [TemplateVisualState(Name = "StateVHalf", GroupName = "GroupConsoleVisiblity")]
-    [TemplateVisualState(Name = "StateVFull", GroupName = "GroupConsoleVisiblity")]
+    [TemplateVisualState(Name = "StateVCollapsed", GroupName = "GroupConsoleVisibility")]
+    [TemplateVisualState(Name = "StateVSingle", GroupName = "GroupConsoleVisibility")]
+    [TemplateVisualState(Name = "StateVHalf", GroupName = "GroupConsoleVisibility")]
+    [TemplateVisualState(Name = "StateVFull", GroupName = "GroupConsoleVisibility")]
 
     public class ConsoleControl : Control
     {
@@ -127,9 +127,9 @@ namespace BrateTo.Interactions
             VisualStateManager.GoToState(this, GetVState(CVisibility), true);
         }
 
-        public string GetVState(ConsoleVisibility cV)
+        public string GetVState(ConsoleVisibility visibility)
         {
-            switch (CVisibility)
+            switch (visibility)
             {
                 case ConsoleVisibility.Collapsed:
                     return "StateVCollapsed";

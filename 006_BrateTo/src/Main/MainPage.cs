@@ -76,7 +76,7 @@ namespace BrateTo.Main
         {
             if (ElementSideControl != null)
             {
-                // Setting -1 leaves nothing selected in the side control's list.
+                // Setting -1 closes the side control's open menu.
                 ElementSideControl.MainPopControl.SelectedIndex = -1;
             }
         }
@@ -87,9 +87,9 @@ namespace BrateTo.Main
             VisualStateManager.GoToState(this, GetState(ConnectionState), false);
         }
 
-        private string GetState(ConnectionStates ConnectionState)
+        private string GetState(ConnectionStates state)
         {
-            switch (ConnectionState)
+            switch (state)
             {
                 case ConnectionStates.Connected:
                     return "StateConnected";

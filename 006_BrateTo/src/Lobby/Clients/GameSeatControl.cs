@@ -14,8 +14,8 @@ namespace BrateTo.Lobby.Clients
     /// LobbyControl ancestor to join the game at SeatDirection.
     /// </summary>
     [TemplatePart(Name = ElementProfilePresenterName, Type = typeof(ContentPresenter))]
-    [TemplateVisualState(Name = "StateEmpty", GroupName = "SeatStates")]
-    [TemplateVisualState(Name = "StateTaken", GroupName = "SeatStates")]
+    [TemplateVisualState(Name = GameVisualStates.StateEmpty, GroupName = GameVisualStates.GroupSeatStates)]
+    [TemplateVisualState(Name = GameVisualStates.StateTaken, GroupName = GameVisualStates.GroupSeatStates)]
     public class GameSeatControl : Control
     {
         #region Template Parts
@@ -128,7 +128,7 @@ namespace BrateTo.Lobby.Clients
             {
                 // The visual tree is walked on every access and nothing is cached, so the result
                 // follows the seat's current parent.
-                return (this.GetParentByType<LobbyControl>() as LobbyControl);
+                return this.GetParentByType<LobbyControl>();
             }
         }
 
@@ -185,11 +185,11 @@ namespace BrateTo.Lobby.Clients
             // Every state other than Empty shows as StateTaken.
             if (SeatState == PlayerStates.Empty)
             {
-                VisualStateManager.GoToState(this, "StateEmpty", useTransitions);
+                VisualStateManager.GoToState(this, GameVisualStates.StateEmpty, useTransitions);
             }
             else
             {
-                VisualStateManager.GoToState(this, "StateTaken", useTransitions);
+                VisualStateManager.GoToState(this, GameVisualStates.StateTaken, useTransitions);
             }
         }
         #endregion

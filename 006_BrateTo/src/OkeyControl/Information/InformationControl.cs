@@ -10,8 +10,8 @@ using BrateTo.Common;
 namespace BrateTo.OkeyControl.Information
 {
     /// <summary>
-    /// Info panel for a seat: a ready button and a console button that opens or cycles whichever
-    /// console type the template supplies.
+    /// Info panel for a seat: a ready button and a console button that opens or cycles the
+    /// template's console.
     /// </summary>
     public class InformationControl : Control
     {
@@ -88,8 +88,8 @@ namespace BrateTo.OkeyControl.Information
 
         void ElementConsoleButton_Click(object sender, RoutedEventArgs e)
         {
-            // A console in the template cycles through four sizes; the Collapsed/Single toggle
-            // below is only reached without one.
+            // A console in the template cycles through four sizes; without one, the
+            // Collapsed/Single toggle below is reached, and throws.
             if (ElementConsoleControl != null)
                 SwitchConsoleState();
             else { 
@@ -98,8 +98,8 @@ namespace BrateTo.OkeyControl.Information
         }
 
          /// <summary>
-         /// Assumes ElementConsoleControl2 was found in the template; with neither console type
-         /// present this throws.
+         /// ElementConsoleControl2 holds the same part as ElementConsoleControl, so this runs only
+         /// when the template has no console, and then throws.
          /// </summary>
          public void SwitchConsoleState2()
         {
@@ -139,7 +139,7 @@ namespace BrateTo.OkeyControl.Information
         {
             get
             {
-                return this.GetParentByType<GameControl>() as GameControl;
+                return this.GetParentByType<GameControl>();
             }
         }
     }

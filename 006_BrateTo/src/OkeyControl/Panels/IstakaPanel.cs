@@ -37,9 +37,9 @@ namespace BrateTo.OkeyControl.Panels
             obj.SetValue(RowProperty, value);
             // The bottom-row offset is computed during measure, so a row change re-measures the
             // owning panel.
-            DependencyObject ParentDepObj = obj.GetParentByType<IstakaPanel>();
-            if (ParentDepObj != null && ParentDepObj is IstakaPanel)
-                (ParentDepObj as IstakaPanel).InvalidateMeasure();
+            IstakaPanel panel = obj.GetParentByType<IstakaPanel>();
+            if (panel != null)
+                panel.InvalidateMeasure();
         }
 
         public static int GetColumn(DependencyObject obj)
@@ -89,7 +89,7 @@ namespace BrateTo.OkeyControl.Panels
         {
             // Example: 800 x 100 available with RowGap 4 gives 50 x 50 cells, and the bottom row
             // starts at Y = 54.
-            PieceHeight = (availableSize.Height / 2);
+            PieceHeight = availableSize.Height / 2;
             PieceWidth = availableSize.Width / 16;
 
             X1 = 0; Y1 = 0;

@@ -79,16 +79,16 @@ namespace BrateTo.OkeyControl.Table
                 int row = IstakaPanel.GetRow(okeyPiece);
                 // Removing closes the gap by pulling the pieces on the row's ShiftDirection side
                 // one slot inward.
-                this.GetRow(IstakaPanel.GetRow(okeyPiece)).Remove(okeyPiece);
+                this.GetRow(row).Remove(okeyPiece);
             }
         }
 
         /// <summary>
         /// Each run of adjacent occupied slots becomes one group, top row first, left to right. A
-        /// piece whose DataContext is the same object as patilan is left out but does not break the
+        /// piece whose DataContext is the same object as atilan is left out but does not break the
         /// run. A run made only of such pieces gives no group.
         /// </summary>
-        public List<PieceGroup> GetPieceGroups(object patilan)
+        public List<PieceGroup> GetPieceGroups(object atilan)
         {
             List<PieceGroup> groups = new List<PieceGroup>();
             for (int i = 0; i < this.RowCapacity; i++)
@@ -98,8 +98,8 @@ namespace BrateTo.OkeyControl.Table
                     var group = new PieceGroup();
                     while (i < Row0.Pieces.Length && Row0.Pieces[i] != null)
                     {
-                        if ((object)((FrameworkElement)Row0.Pieces[i]).DataContext != patilan)
-                            group.Add(((FrameworkElement)Row0.Pieces[i]).DataContext);
+                        if (Row0.Pieces[i].DataContext != atilan)
+                            group.Add(Row0.Pieces[i].DataContext);
                         // After the run ends, the for loop's own increment skips the empty slot
                         // that ended it.
                         i++;
@@ -115,8 +115,8 @@ namespace BrateTo.OkeyControl.Table
                     var group = new PieceGroup();
                     while (i < Row1.Pieces.Length && Row1.Pieces[i] != null)
                     {
-                        if ((object)((FrameworkElement)Row1.Pieces[i]).DataContext != patilan)
-                            group.Add(((FrameworkElement)Row1.Pieces[i]).DataContext);
+                        if (Row1.Pieces[i].DataContext != atilan)
+                            group.Add(Row1.Pieces[i].DataContext);
                         i++;
                     }
                     if (group.Count != 0)
@@ -146,7 +146,7 @@ namespace BrateTo.OkeyControl.Table
 
         private PieceRow GetRowByIndex(int idx)
         {
-            return idx < this.RowCapacity ? this.Row0 : this.Row1; ;
+            return idx < this.RowCapacity ? this.Row0 : this.Row1;
         }
 
         public int RowCapacity
@@ -154,7 +154,7 @@ namespace BrateTo.OkeyControl.Table
             get
             {
                 // Sixteen slots per row.
-                return (1 + 1) * 8;
+                return 16;
             }
         }
 
@@ -179,10 +179,10 @@ namespace BrateTo.OkeyControl.Table
         {
             double actualHeight = this.ItemsHost.ActualHeight;
             double actualWidth = this.ItemsHost.ActualWidth;
-            double colWidth = actualWidth / (this.RowCapacity);
-            double rowHeight = actualHeight / (2);
+            double colWidth = actualWidth / this.RowCapacity;
+            double rowHeight = actualHeight / 2;
             // For non-negative X this equals floor(X / colWidth).
-            int rowCol = (int)(Math.Floor((p.X - (p.X % colWidth)) / colWidth));
+            int rowCol = (int)Math.Floor((p.X - p.X % colWidth) / colWidth);
             if (p.Y > rowHeight)
             {
                 rowCol += this.RowCapacity;
@@ -298,12 +298,12 @@ namespace BrateTo.OkeyControl.Table
                 // has no empty slot up to the edge.
                 if (this.Pieces[idx] != null)
                 {
-                    if (this.Shift(idx, this.ShiftDirection) == 0) // Boþ yer yok
+                    if (this.Shift(idx, this.ShiftDirection) == 0) // Boş yer yok
                     {
                         this.Shift(idx, this.OppositeDirection);
                         return this.OppositeDirection;
                     }
-                    else // Boþ yer var
+                    else // Boş yer var
                         return this.ShiftDirection; // Ekle
                 }
                 return Dock.Bottom; //Direk Ekle
@@ -318,7 +318,7 @@ namespace BrateTo.OkeyControl.Table
             public int Shift(int idx, Dock direction)
             {
                 int length = ShiftLength(idx, direction);
-                int sidx = _shiftidx(idx, direction, length);
+                int sidx = ShiftIndex(idx, direction, length);
                 this.DropPieces(sidx, length, this.Opposite(direction));
                 return length;
             }
@@ -330,7 +330,7 @@ namespace BrateTo.OkeyControl.Table
             {
                 while (length-- > 0)
                 {
-                    int outindex = _shiftidx(inindex, direction);
+                    int outindex = ShiftIndex(inindex, direction);
                     MovePiece(outindex, inindex);
                     inindex = outindex;
                 }
@@ -345,19 +345,19 @@ namespace BrateTo.OkeyControl.Table
             public void DropPieces(int idx, Dock direction)
             {
                 int length = Length(idx, direction);
-                int sidx = _shiftidx(idx, direction, length);
+                int sidx = ShiftIndex(idx, direction, length);
                 if (GetPiece(sidx) == null)
                     length--;
                 DropPieces(idx, length, direction);
             }
 
-            #region Checices
+            #region Lengths
             private int ShiftLength(int idx, Dock direction)
             {
                 int length = Length(idx, direction);
-                int sidx = _shiftidx(idx, direction, length);
+                int sidx = ShiftIndex(idx, direction, length);
                 // The walk reached the edge with every slot full, so there is nowhere to push.
-                if (_overflow(sidx) || GetPiece(sidx) != null)
+                if (IsOutside(sidx) || GetPiece(sidx) != null)
                     return 0;
                 return length;
             }
@@ -369,7 +369,7 @@ namespace BrateTo.OkeyControl.Table
             private int Length(int idx, Dock direction)
             {
                 int length = 0;
-                while (!_overflow(idx = _shiftidx(idx, direction)))
+                while (!IsOutside(idx = ShiftIndex(idx, direction)))
                 {
                     length++;
                     if (this.GetPiece(idx) == null)
@@ -381,16 +381,16 @@ namespace BrateTo.OkeyControl.Table
             }
             #endregion
 
-            private int _shiftidx(int idx, Dock direction)
+            private int ShiftIndex(int idx, Dock direction)
             {
-                return _shiftidx(idx, direction, 1);
+                return ShiftIndex(idx, direction, 1);
             }
-            private int _shiftidx(int idx, Dock direction, int offset)
+            private int ShiftIndex(int idx, Dock direction, int offset)
             {
                 // Any direction other than Left counts as moving right.
                 return direction == Dock.Left ? idx - offset : idx + offset;
             }
-            private bool _overflow(int idx)
+            private bool IsOutside(int idx)
             {
                 return !(idx >= 0 && idx < this.Pieces.Length);
             }

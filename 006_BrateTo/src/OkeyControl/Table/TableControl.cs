@@ -9,7 +9,7 @@ namespace BrateTo.OkeyControl.Table
 {
     /// <summary>
     /// Only the four seats are declared as template parts, but UpdateSeatLayout also dereferences
-    /// the stack parts, so a template missing any of them throws.
+    /// the left, bottom, centre and Bitilen stacks, so a template missing any of those throws.
     /// </summary>
     [TemplatePart(Name = ElementSeatLeftName, Type = typeof(SeatControl))]
     [TemplatePart(Name = ElementSeatTopName, Type = typeof(SeatControl))]
@@ -160,7 +160,7 @@ namespace BrateTo.OkeyControl.Table
         {
             GameParent.NotifyRequest(seatControl,
                     null,
-                    "RequestSit");
+                    GameControl.RequestSitName);
         }
 
         /// <summary>
