@@ -12,6 +12,7 @@ namespace GBusinessTest
     using GBusinessLibrary.Okey.Model;
     using GCSi.protocols;
     using GCSi.protocols.applications;
+    using GCSi.protocols.enums;
     using PureMVC.Interfaces;
     using PureMVC.Patterns;
 
@@ -74,7 +75,7 @@ namespace GBusinessTest
                 Players = new OkeyPlayerIdentifier[4]
             };
             for (int i = 0; i < 4; i++)
-                game.Players[i] = new OkeyPlayerIdentifier { Side = i, ID = i == mySide ? cid : "o" + i, State = 3, CPoints = 20 };
+                game.Players[i] = new OkeyPlayerIdentifier { Side = i, ID = i == mySide ? cid : "o" + i, State = (int)LState.Started, CPoints = 20 };
             Receive("Application_Create", "Destination_App", "NO_ID", new ApplicationIdentifier { rID = rid, Type = "Okey_AppType", sub = game });
             return Proxy<GameProxy>(GameProxy.NAME + rid);
         }

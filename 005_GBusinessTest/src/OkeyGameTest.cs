@@ -13,8 +13,8 @@ namespace GBusinessTest
     
     
     /// <summary>
-    ///This is a test class for OkeyControllerTest and is intended
-    ///to contain all OkeyControllerTest Unit Tests
+    ///This is a test class for OkeyController and is intended
+    ///to contain all OkeyController Unit Tests
     ///</summary>
     [TestClass()]
     public class OkeyGameTest
@@ -44,8 +44,7 @@ namespace GBusinessTest
             data.MyDirection = default(Direction);
             data.CurrentTurn = default(Direction);
             data.PlayInfo = new GamePlay();
-            // Seven player slots. Only index 5 gets a hand, one Red 13 tile; the other slots are
-            // null.
+            // The table's piles by PieceLocation; only Fake (5) is set: the indicator, Red 13.
             data.PlayInfo.Pieces = new ObservableCollection<Piece>[7]
             {
                 null, null, null, null, null, new ObservableCollection<Piece> { this.Red(13) }, null
@@ -58,7 +57,7 @@ namespace GBusinessTest
         ///A test for PBit
         ///</summary>
         [TestMethod()]
-        public void TestMethod1()
+        public void PBit_TakesOverlappingGroupsWithoutThrowing()
         {
             PieceGroup group1 = new PieceGroup()
             {
@@ -90,7 +89,7 @@ namespace GBusinessTest
             e.Groups.Add(group1);
 
             // The result is not asserted, so this test fails only if PBit throws.
-            OResult result = this.controller.PBit(e);
+            this.controller.PBit(e);
         }
 
         /// <summary>
@@ -100,41 +99,41 @@ namespace GBusinessTest
         private PieceGroup Straight(TasColor c, int s, int i, Func<int, int> func)
         {
             PieceGroup result = new PieceGroup();
-            while ((s = s - 1) > 0) result.Add(this.CN(c, i = func(i)));
+            while ((s = s - 1) > 0) result.Add(this.NewPiece(c, i = func(i)));
             return result;
         }
 
         private Piece Fake()
         {
-            return this.CN(TasColor.Fake, 1);
+            return this.NewPiece(TasColor.Fake, 1);
         }
 
         private Piece Okey()
         {
-            return this.CN(TasColor.Okey, 1);
+            return this.NewPiece(TasColor.Okey, 1);
         }
 
         private Piece Red(int n)
         {
-            return this.CN(TasColor.Red, n);
+            return this.NewPiece(TasColor.Red, n);
         }
 
         private Piece Blue(int n)
         {
-            return this.CN(TasColor.Blue, n);
+            return this.NewPiece(TasColor.Blue, n);
         }
 
         private Piece Green(int n)
         {
-            return this.CN(TasColor.Green, n);
+            return this.NewPiece(TasColor.Green, n);
         }
 
         private Piece Yellow(int n)
         {
-            return this.CN(TasColor.Yellow, n);
+            return this.NewPiece(TasColor.Yellow, n);
         }
 
-        private Piece CN(TasColor c, int n)
+        private Piece NewPiece(TasColor c, int n)
         {
             // Number is stored as a string, so the int is converted here.
             return new Piece() { Color = c, Number = n + string.Empty };

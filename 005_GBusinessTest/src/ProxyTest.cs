@@ -14,6 +14,7 @@ namespace GBusinessTest
     using GBusinessLibrary.Okey.Model;
     using GCSi.protocols;
     using GCSi.protocols.applications;
+    using GCSi.protocols.enums;
     using Microsoft.VisualStudio.TestTools.UnitTesting;
 
     /// <summary>
@@ -48,7 +49,7 @@ namespace GBusinessTest
             var game = new OkeyGameIdentifier
             {
                 Options = new OkeyOptionsIdentifier { Name = "Masa", GamePoints = 20 },
-                Players = Enumerable.Range(0, 4).Select(i => new OkeyPlayerIdentifier { Side = i, ID = i == 1 ? "c1" : "NO_ID", State = i == 1 ? 1 : 0 }).ToArray()
+                Players = Enumerable.Range(0, 4).Select(i => new OkeyPlayerIdentifier { Side = i, ID = i == 1 ? "c1" : "NO_ID", State = i == 1 ? (int)LState.Sat : (int)LState.None }).ToArray()
             };
 
             Bench.Receive("Client_Arrived", "Destination_Client", null, new ClientIdentifier { rID = "c1", Name = "Ali" });
@@ -58,7 +59,7 @@ namespace GBusinessTest
             {
                 Data = new List<object> { new ApplicationIdentifier { rID = "t1", Type = "Okey_AppType", sub = game }, new ApplicationIdentifier { rID = "a2", Type = "Other_AppType", sub = "x" } }
             });
-            Bench.Receive("Okey_Change_State", "Destination_App", "t1", new OkeyPlayerIdentifier { Side = 3, ID = "c3", State = 2, CPoints = 20 });
+            Bench.Receive("Okey_Change_State", "Destination_App", "t1", new OkeyPlayerIdentifier { Side = 3, ID = "c3", State = (int)LState.Ready, CPoints = 20 });
 
             Assert.AreEqual(4, bench.Notes.Count);
             var client = (Client)bench.Note("Client_Add").Body;
@@ -196,7 +197,7 @@ namespace GBusinessTest
             Assert.AreEqual(new OkeyTasIdentifier(3, 2), bench.Sent[1].Data);
             Assert.AreEqual(0, bench.Sent[2].Data);
             Assert.AreEqual(1, bench.Sent[3].Data);
-            Assert.AreEqual(2, bench.Sent[4].Data);
+            Assert.AreEqual((int)LState.Ready, bench.Sent[4].Data);
         }
 
         [TestMethod]
@@ -209,7 +210,7 @@ namespace GBusinessTest
 
             Bench.Receive("Okey_Tas_Cek", "Destination_App", rid, 0);
             Bench.Receive("Okey_Tas_Cek", "Destination_App", rid, 1);
-            Bench.Receive("Okey_Change_State", "Destination_App", rid, new OkeyPlayerIdentifier { Side = 3, ID = "o3", State = 1, CPoints = 14 });
+            Bench.Receive("Okey_Change_State", "Destination_App", rid, new OkeyPlayerIdentifier { Side = 3, ID = "o3", State = (int)LState.Sat, CPoints = 14 });
             Bench.Receive("Okey_Reflect_Observers", "Destination_App", rid, "hello");
             Bench.Receive("Okey_Bit", "Destination_App", rid, new OkeyFinishIdentifier { Atilan = new OkeyTasIdentifier(2, 6) });
             proxy.GameData.Information.ConsoleCommand = "say hi";

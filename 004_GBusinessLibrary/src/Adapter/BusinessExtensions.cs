@@ -1,21 +1,21 @@
 using System.Collections.Generic;
+using BrateTo.OkeyControl.Enumerations;
 
 namespace GBusinessLibrary.Adapter
 {
     public static class BusinessExtensions
     {
         /// <summary>
-        /// Yields six fixed piece-location indices in this order; callers depend on the sequence
-        /// and its count.
+        /// Yields the six PieceLocation indices; the deal makes one pile at each.
         /// </summary>
         public static IEnumerable<int> GetPieceLocationEnumerator()
         {
-            yield return 0;
-            yield return 3;
-            yield return 2;
-            yield return 1;
-            yield return 5;
-            yield return 4;
+            yield return (int)PieceLocation.Top;
+            yield return (int)PieceLocation.Right;
+            yield return (int)PieceLocation.Bottom;
+            yield return (int)PieceLocation.Left;
+            yield return (int)PieceLocation.Fake;
+            yield return (int)PieceLocation.Center;
         }
     }    
 }

@@ -41,9 +41,7 @@ namespace GBusinessLibrary.Common
         {
             string name = notification.Name;
             name = name.Substring(0, name.Length - ResourceID.Length);
-            INotification pnotification = 
-                new Notification(name, notification.Body, notification.Type);
-            return pnotification;
+            return new Notification(name, notification.Body, notification.Type);
         }
 
         /// <summary>

@@ -39,8 +39,7 @@ namespace GBusinessLibrary.Connection.Model
 
         public void LoginControl_OnRequestLogin(object sender, BrateTo.Common.RequestEventArgs args)
         {
-            LoginIdentifier obj = this.ConnectionData.Convert();
-            ObjectSender.SendLogin(obj);
+            ObjectSender.SendLogin(this.ConnectionData.Convert());
         }
         public override void HandleObject(ObjectIdentifier obj)
         {

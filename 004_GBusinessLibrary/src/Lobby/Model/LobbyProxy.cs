@@ -71,16 +71,16 @@ namespace GBusinessLibrary.Lobby.Model
                         var cList = new ObservableCollection<Client>();
                         // Entries before the first ClientIdentifier are skipped; after that Cast
                         // throws if any entry is of another type.
-                        containerClient.SkipWhile(gamec => !(gamec is ClientIdentifier))
+                        containerClient.SkipWhile(entry => !(entry is ClientIdentifier))
                                        .Cast<GCSi.protocols.ClientIdentifier>()
                                        .Convert(ci => ci.Convert())
-                                       .Aggregate(cList, (clist, client) => {clist.Add(client); return clist;});
+                                       .Aggregate(cList, (list, item) => {list.Add(item); return list;});
                         SendNotification("Client_QueryList", cList);
                     break;
                 case "Application_Start":
                     if (!(obj.Data is ApplicationIdentifier)) return;
-                        var appID = obj.Data as ApplicationIdentifier;
-                        var game = ((OkeyGameIdentifier)appID.sub).Convert(appID.rID);
+                        var app = obj.Data as ApplicationIdentifier;
+                        var game = ((OkeyGameIdentifier)app.sub).Convert(app.rID);
                         this.SendNotification(LobbyNotifications.Game_Add, game);
                     break;
                 case "QueryInfo_Application":
@@ -89,7 +89,7 @@ namespace GBusinessLibrary.Lobby.Model
                         var gList = new ObservableCollection<Game>();        
                         // Only Okey applications are converted; applications of another type are
                         // left out wherever they stand.
-                        containerApp.SkipWhile(gamec => !(gamec is ApplicationIdentifier))
+                        containerApp.SkipWhile(entry => !(entry is ApplicationIdentifier))
                                     .Cast<ApplicationIdentifier>()
                                     .Where(ai => ai.Type == "Okey_AppType")
                                     .Aggregate(gList, (list, ai) => { list.Add(((OkeyGameIdentifier)ai.sub).Convert(ai.rID)); return list; });
@@ -107,14 +107,14 @@ namespace GBusinessLibrary.Lobby.Model
 
         #region Static Methods
 
-        internal static Client RetrieveClient(string p)
+        internal static Client RetrieveClient(string rid)
         {
             System.Collections.Generic.IEnumerable<Client> clist;
             // The list is copied under the lock so the search does not run while People is being
             // changed.
             lock (LobbyProxy.Instance.LobbyData.People)
                 clist = new System.Collections.Generic.List<Client>(LobbyProxy.Instance.LobbyData.People);
-            return clist.FirstOrDefault(client => client.RID == p);
+            return clist.FirstOrDefault(client => client.RID == rid);
         }
         internal static Game RetrieveGame(string id)
         {

@@ -32,12 +32,12 @@ namespace GBusinessLibrary.Main.View
         {
             MainProxy proxy = Facade.RetrieveProxy("MainProxy") as MainProxy;
 
-            if (MainControl != null)
+            if (MainPage != null)
             {
                 // ApplyTemplate builds the template parts now, so ElementSideControl is available
                 // for hooking up the create button inside the constructor.
-                MainControl.ApplyTemplate();
-                SideControl sidecontrol = MainControl.ElementSideControl;
+                MainPage.ApplyTemplate();
+                SideControl sidecontrol = MainPage.ElementSideControl;
                 sidecontrol.OnRequestCreateButton += (object sender, RoutedEventArgs args) =>
                 {
                     proxy.OnNewGameRequest(sender);
@@ -45,7 +45,7 @@ namespace GBusinessLibrary.Main.View
             }
         }
 
-        public MainPage MainControl
+        public MainPage MainPage
         {
             get { return ViewComponent as MainPage; }
         }
@@ -69,7 +69,7 @@ namespace GBusinessLibrary.Main.View
             MainProxy proxy = Facade.RetrieveProxy("MainProxy") as MainProxy;
             // Handlers change bound properties and create controls, so the work runs on the page's
             // Dispatcher.
-            this.MainControl.Dispatcher.BeginInvoke(() =>
+            this.MainPage.Dispatcher.BeginInvoke(() =>
             {
                 HandleNotificationSafe(notification, proxy);
             });
@@ -108,7 +108,7 @@ namespace GBusinessLibrary.Main.View
                     TabItem tabitem = new TabItem();
                     tabitem.Content = gamecontrol;
                     tabitem.Header = gamedata.Name;
-                    MainControl.MainTabControl.Items.Add(tabitem);
+                    MainPage.MainTabControl.Items.Add(tabitem);
 
                     break;
 

@@ -269,12 +269,12 @@ namespace GBusinessLibrary.Okey.Common
     {
         public FinishGroupType FinishType;
 
-        public FinishGroup(List<Piece> pieces, FinishGroupType fgroup)
+        public FinishGroup(List<Piece> pieces, FinishGroupType type)
         {
             if (pieces != null)
                 foreach (Piece m in pieces)
                     Add(m);
-            FinishType = fgroup;
+            FinishType = type;
         }
     }
     /// <summary>

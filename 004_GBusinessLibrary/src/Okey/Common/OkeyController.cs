@@ -15,7 +15,7 @@ namespace GBusinessLibrary.Okey.Common
     {
         private GameData _data;
 
-        public GameData Okey
+        public GameData GameData
         {
             get { return _data; }
             private set { _data = value; }
@@ -30,7 +30,7 @@ namespace GBusinessLibrary.Okey.Common
 
         public OkeyController(GameData data)
         {
-            Okey = data;
+            GameData = data;
             PlayerState = new PState();
         }
 
@@ -52,7 +52,7 @@ namespace GBusinessLibrary.Okey.Common
 
         public bool IsMyTurn()
         {
-            return (Okey.MyDirection == Okey.CurrentTurn);
+            return (GameData.MyDirection == GameData.CurrentTurn);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace GBusinessLibrary.Okey.Common
         /// </summary>
         public OResult PBit(WinRequestEventArgs args)
         {
-            if (Okey != null)
+            if (GameData != null)
             {
                 if (!IsMyTurn())
                     return OResult.NotYourTurn;
@@ -111,7 +111,7 @@ namespace GBusinessLibrary.Okey.Common
                 return OResult.NullResult;
             var data = new FinishData();
             data.Data = new List<FinishGroup>();
-            var fakepiece = Okey.PlayInfo.Pieces[5][0];
+            var fakepiece = GameData.PlayInfo.Pieces[(int)PieceLocation.Fake][0];
             args.Groups.ForEach(delegate(PieceGroup group)
                                     {
                                         List<Piece> pieces = group.Cast<Piece>().ToList();
@@ -134,7 +134,7 @@ namespace GBusinessLibrary.Okey.Common
                 return OResult.Deny;
 
             data.Atilan = args.Piece as Piece;
-            return new OResult { Data = data, Result = GBusinessLibrary.Okey.Common.OkeyResult.SUCCESS };
+            return new OResult { Data = data, Result = OkeyResult.SUCCESS };
         }
 
         /// <summary>

@@ -93,8 +93,8 @@ namespace GBusinessLibrary.Okey.Model
             }
             else if (obj.Request == "Okey_Change_State")
             {
-                Lobby.Model.Player a = ((OkeyPlayerIdentifier)obj.Data).Convert();
-                SendNotification(GameNotifications.APP_PLAYER_CHANGESTATE, a);
+                Lobby.Model.Player player = ((OkeyPlayerIdentifier)obj.Data).Convert();
+                SendNotification(GameNotifications.APP_PLAYER_CHANGESTATE, player);
             }
             else if (obj.Request == "Okey_Game_Start")
             {

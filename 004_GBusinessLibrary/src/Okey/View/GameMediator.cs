@@ -22,7 +22,7 @@ namespace GBusinessLibrary.Okey.View
 
         #region Accessors
 
-        private GameControl Game
+        private GameControl GameControl
         {
             get { return ViewComponent as GameControl; }
         }
@@ -54,14 +54,14 @@ namespace GBusinessLibrary.Okey.View
             // The proxy is fetched once here and captured by every handler below, so each request
             // goes to the same instance.
             GameProxy proxy = RetrieveMultiProxy(GameProxy.NAME) as GameProxy;
-            Game.RequestConsoleInput += (sender,args) => proxy.ConsoleCommandRequest();
-            Game.RequestGameReady += (sender, args) => proxy.RequestGameReady();
-            Game.RequestCenterPiece += (sender, args) => proxy.PTasCek(PieceLocation.Center);
-            Game.RequestSidePiece += (sender, args) => proxy.PTasCek(PieceLocation.Left);
+            GameControl.RequestConsoleInput += (sender,args) => proxy.ConsoleCommandRequest();
+            GameControl.RequestGameReady += (sender, args) => proxy.RequestGameReady();
+            GameControl.RequestCenterPiece += (sender, args) => proxy.PTasCek(PieceLocation.Center);
+            GameControl.RequestSidePiece += (sender, args) => proxy.PTasCek(PieceLocation.Left);
             // The dropped piece travels as the event's Data and is cast to Piece; anything else
             // reaches PTasAt as null.
-            Game.RequestDropPiece += (sender, args) => proxy.PTasAt(args.Data as Piece);
-            Game.RequestWinGame += (sender, args) => proxy.PBit(args as WinRequestEventArgs);
+            GameControl.RequestDropPiece += (sender, args) => proxy.PTasAt(args.Data as Piece);
+            GameControl.RequestWinGame += (sender, args) => proxy.PBit(args as WinRequestEventArgs);
         }
         public override void HandleNotification(INotification notification)
         {
@@ -69,14 +69,14 @@ namespace GBusinessLibrary.Okey.View
             GameProxy proxy = RetrieveMultiProxy(GameProxy.NAME) as GameProxy;
             // Notifications may arrive off the UI thread, so handling is queued on the control's
             // dispatcher before any bound data is touched.
-            Game.Dispatcher.BeginInvoke(() => HandleNotificationSafe(notification, proxy));
+            GameControl.Dispatcher.BeginInvoke(() => HandleNotificationSafe(notification, proxy));
         }
         public void HandleNotificationSafe(INotification notification,GameProxy proxy)
         {
             switch (notification.Name)
             {
                 case GameNotifications.APP_GAME_INFO:
-                    Game.DataContext = proxy.GameData;
+                    GameControl.DataContext = proxy.GameData;
                     break;
                 case GameNotifications.APP_GAME_START:
                     proxy.GameData.PlayInfo = notification.Body as GamePlay;
