@@ -1,3 +1,4 @@
+using GAppClient.Common;
 using GAppClient.Controller;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
@@ -30,7 +31,7 @@ namespace GAppClient
         {
             // Base setup runs first so the controller exists before commands are registered.
             base.InitializeController( );
-            RegisterCommand( "App_Startup", typeof( StartupCommand ) );
+            RegisterCommand( Notifications.APP_STARTUP, typeof( StartupCommand ) );
 
             RegisterCommand( "App_Create_NewGame", typeof( NewGameCommand ) );
         }
@@ -38,11 +39,11 @@ namespace GAppClient
 
         #region Internal Methods
         /// <summary>
-        /// app becomes the notification body, and StartupCommand casts it to MainPage.
+        /// mainPage becomes the notification body, and StartupCommand casts it to MainPage.
         /// </summary>
-        internal void Startup( object app )
+        internal void Startup( object mainPage )
         {
-            NotifyObservers( new Notification( "App_Startup", app ) );
+            NotifyObservers( new Notification( Notifications.APP_STARTUP, mainPage ) );
         }
         #endregion Internal Methods
     }

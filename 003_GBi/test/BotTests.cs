@@ -16,8 +16,8 @@ namespace GBiTest
     [TestClass]
     public class BotTests
     {
-        Program server;
-        List<Program> bots = new List<Program>();
+        RunningProgram server;
+        List<RunningProgram> bots = new List<RunningProgram>();
         int port;
         String id;
 
@@ -28,14 +28,14 @@ namespace GBiTest
             l.Start();
             port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            server = new Program("GSi.dll", port.ToString());
+            server = new RunningProgram("GSi.dll", port.ToString());
             server.WaitFor("listening", 1);
         }
 
         [TestCleanup]
         public void StopAll()
         {
-            foreach (Program b in bots)
+            foreach (RunningProgram b in bots)
                 b.Dispose();
             server.Dispose();
         }
@@ -47,9 +47,9 @@ namespace GBiTest
         /// uses the connect that completes last; if a stand-in a person runs there takes the
         /// logins, the connect is made again.
         /// </summary>
-        Program Bot(String name)
+        RunningProgram Bot(String name)
         {
-            Program b = new Program("GBi.dll", "");
+            RunningProgram b = new RunningProgram("GBi.dll", "");
             bots.Add(b);
             for (int connects = 0; connects < 3; connects++)
             {
@@ -67,7 +67,7 @@ namespace GBiTest
         /// <summary>
         /// Types the line, once a second, until the part is seen.
         /// </summary>
-        static bool Until(Program typist, String line, Program reader, String part, int tries)
+        static bool Until(RunningProgram typist, String line, RunningProgram reader, String part, int tries)
         {
             for (int i = 0; i < tries; i++)
             {
@@ -78,10 +78,10 @@ namespace GBiTest
             return false;
         }
 
-        Program[] Table(String table)
+        RunningProgram[] Table(String table)
         {
             String[] sides = { "NORTH", "WEST", "SOUTH", "EAST" };
-            Program[] t = new Program[4];
+            RunningProgram[] t = new RunningProgram[4];
             for (int i = 0; i < 4; i++)
             {
                 t[i] = Bot(table + "p" + i);
@@ -94,7 +94,7 @@ namespace GBiTest
         [TestMethod]
         public void HelpListsCommandsBadLineIsReportedEndOfInputKeepsBot()
         {
-            Program b = new Program("GBi.dll", "");
+            RunningProgram b = new RunningProgram("GBi.dll", "");
             bots.Add(b);
             b.Say("help");
             b.Say("connect x");
@@ -115,14 +115,14 @@ namespace GBiTest
         [TestMethod]
         public void JoinSeatsAllFourAndListShowsTheTable()
         {
-            foreach (Program b in Table("t1"))
+            foreach (RunningProgram b in Table("t1"))
                 Assert.IsTrue(Until(b, "list", b, "t1 Okey_AppType", 10), b.Output());
         }
 
         [TestMethod]
         public void ReadyOnAllFourStartsTheGameAndTheTurnGoesRound()
         {
-            foreach (Program b in Table("t2"))
+            foreach (RunningProgram b in Table("t2"))
                 b.Say("changestate t2 2");
             server.WaitFor("t2: new round dealt, side 0 opens", 1);
             server.WaitFor("Okey_Tas_At t2", 5);
@@ -139,8 +139,8 @@ namespace GBiTest
         [TestMethod]
         public void ATableFilledAgainAfterASeatIsLeftResumesAndPlaysOn()
         {
-            Program[] t = Table("t4");
-            foreach (Program b in t)
+            RunningProgram[] t = Table("t4");
+            foreach (RunningProgram b in t)
                 b.Say("changestate t4 2");
             server.WaitFor("Okey_Tas_At t4 side 0", 1);
             // South leaves on West's turn; the game is suspended and a new bot takes the seat.
@@ -150,7 +150,7 @@ namespace GBiTest
             t[2].Say("join t4 SOUTH");
             server.WaitFor("Okey_Game_Join t4", 5);
             int before = server.Count("Okey_Tas_At t4");
-            foreach (Program b in t)
+            foreach (RunningProgram b in t)
                 b.Say("changestate t4 2");
             // The round goes on from West, and every bot, the new one too, keeps that turn.
             server.WaitFor("t4: round resumed, side 1 to play", 1);
@@ -173,7 +173,7 @@ namespace GBiTest
         {
             // Once the bot has read all it was sent, its end closes the connection cleanly, and the
             // stand-in's receive brings 0 bytes.
-            Program b = Bot("ann");
+            RunningProgram b = Bot("ann");
             b.Say("join t3 NORTH");
             Assert.IsTrue(Until(b, "list", b, "t3 Okey_AppType", 10), b.Output());
             Thread.Sleep(300);
@@ -185,12 +185,12 @@ namespace GBiTest
     /// <summary>
     /// One of the built programs, started with dotnet; its output lines are gathered.
     /// </summary>
-    class Program : IDisposable
+    class RunningProgram : IDisposable
     {
         Process p;
         List<String> lines = new List<String>();
 
-        public Program(String dll, String args)
+        public RunningProgram(String dll, String args)
         {
             String host = Environment.GetEnvironmentVariable("DOTNET_HOST_PATH");
             ProcessStartInfo si = new ProcessStartInfo(String.IsNullOrEmpty(host) ? "dotnet" : host,

@@ -37,9 +37,9 @@ namespace GBusinessTest
             f.RegisterProxy(new ConnectionProxy(new ConnectionData(), sender));
             f.RegisterProxy(new LobbyProxy(new LobbyData { People = new ObservableCollection<Client>(), Games = new ObservableCollection<Game>() }, sender));
             f.RegisterProxy(new ChatProxy(new ChatData(), sender));
-            IntercomProxy.Instance.RegisterHandler("Destination_App", f.RetrieveProxy("MainProxy") as IObjectHandler);
-            IntercomProxy.Instance.RegisterHandler("Destination_Client", f.RetrieveProxy("LobbyProxy") as IObjectHandler);
-            IntercomProxy.Instance.RegisterHandler("Destination_Login", f.RetrieveProxy("ConnectionProxy") as IObjectHandler);
+            IntercomProxy.Instance.RegisterHandler("Destination_App", f.RetrieveProxy(MainProxy.NAME) as IObjectHandler);
+            IntercomProxy.Instance.RegisterHandler("Destination_Client", f.RetrieveProxy(LobbyProxy.NAME) as IObjectHandler);
+            IntercomProxy.Instance.RegisterHandler("Destination_Login", f.RetrieveProxy(ConnectionProxy.NAME) as IObjectHandler);
         }
 
         public Bench(params string[] interests) : base("Bench")

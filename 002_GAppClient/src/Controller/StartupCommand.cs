@@ -32,9 +32,9 @@ namespace GAppClient.Controller
 
             // These lookups must run after the proxies are registered, and the names must match
             // those proxies' registered names. Otherwise the handler is null.
-            IntercomProxy.Instance.RegisterHandler( "Destination_App", Facade.RetrieveProxy( "MainProxy" ) as IObjectHandler );
-            IntercomProxy.Instance.RegisterHandler( "Destination_Client", Facade.RetrieveProxy( "LobbyProxy" ) as IObjectHandler );
-            IntercomProxy.Instance.RegisterHandler( "Destination_Login", Facade.RetrieveProxy( "ConnectionProxy" ) as IObjectHandler );
+            IntercomProxy.Instance.RegisterHandler( "Destination_App", Facade.RetrieveProxy( MainProxy.NAME ) as IObjectHandler );
+            IntercomProxy.Instance.RegisterHandler( "Destination_Client", Facade.RetrieveProxy( LobbyProxy.NAME ) as IObjectHandler );
+            IntercomProxy.Instance.RegisterHandler( "Destination_Login", Facade.RetrieveProxy( ConnectionProxy.NAME ) as IObjectHandler );
 
             // A body that is not a MainPage gives null here and fails on the next line.
             MainPage mainPage = notification.Body as MainPage;
@@ -49,10 +49,10 @@ namespace GAppClient.Controller
             Facade.RegisterMediator(new ChatMediator(mainPage.ElementMainPage.ElementMainControl.ElementChatControl));
 
             // Data contexts are set last, once every mediator is registered.
-            mainPage.ElementMainPage.DataContext = ( Facade.RetrieveProxy( "MainProxy" ) as MainProxy ).MainData;
-            mainPage.ElementMainPage.ElementMainControl.ElementLobbyControl.DataContext = ( Facade.RetrieveProxy( "LobbyProxy" ) as LobbyProxy ).LobbyData;
+            mainPage.ElementMainPage.DataContext = ( Facade.RetrieveProxy( MainProxy.NAME ) as MainProxy ).MainData;
+            mainPage.ElementMainPage.ElementMainControl.ElementLobbyControl.DataContext = ( Facade.RetrieveProxy( LobbyProxy.NAME ) as LobbyProxy ).LobbyData;
             mainPage.ElementMainPage.ElementMainControl.ElementChatControl.DataContext = (Facade.RetrieveProxy(ChatProxy.NAME) as ChatProxy).ChatData;
-            mainPage.ElementMainPage.ElementLoginControl.DataContext = ( Facade.RetrieveProxy( "ConnectionProxy" ) as ConnectionProxy ).ConnectionData;
+            mainPage.ElementMainPage.ElementLoginControl.DataContext = ( Facade.RetrieveProxy( ConnectionProxy.NAME ) as ConnectionProxy ).ConnectionData;
         }
         #endregion Public Methods
     }

@@ -54,7 +54,7 @@ namespace GAppClient.ObjectSender
                 e_Completed(s, saea);
         }
 
-        void e_Completed(object sender, SocketAsyncEventArgs e)
+        void e_Completed(Socket socket, SocketAsyncEventArgs e)
         {
             // Connects made at once may complete at once: the first one to take the lock makes
             // the connection.
@@ -66,12 +66,12 @@ namespace GAppClient.ObjectSender
                     {
                         // A connect made while this one was pending connected first: its
                         // connection is kept and this socket closed.
-                        ((Socket)sender).Close();
+                        socket.Close();
                     }
                     else
                     {
                         Facade.Instance.SendNotification("Connection_Successfull");
-                        _networkconnection = new ClientXmlConnection((Socket)sender);
+                        _networkconnection = new ClientXmlConnection(socket);
                         _networkconnection.OnObjectReceived += _networkconnection_OnObjectReceived;
                         _networkconnection.OnSocketError += _networkconnection_OnSocketError;
                         _networkconnection.BeginReceive();
@@ -84,7 +84,7 @@ namespace GAppClient.ObjectSender
                 }
                 else
                 {
-                    ((Socket)sender).Close();
+                    socket.Close();
                     Facade.Instance.SendNotification("Connection_Failure", e.SocketError);
                     e.Dispose();
                 }
@@ -119,7 +119,7 @@ namespace GAppClient.ObjectSender
 
                 // Reconnects always target the login host and port, replacing any earlier Host and
                 // Port.
-                var proxy = Facade.Instance.RetrieveProxy("ConnectionProxy") as ConnectionProxy;
+                var proxy = Facade.Instance.RetrieveProxy(ConnectionProxy.NAME) as ConnectionProxy;
                 Host = proxy.ConnectionData.AdvancedOptions.LoginHost;
                 Port = proxy.ConnectionData.AdvancedOptions.LoginPort;
 

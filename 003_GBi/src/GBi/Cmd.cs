@@ -75,16 +75,15 @@ namespace GBi
                     if(objectSend!=null)objectSend(sendobj);
                     break;
                 case "connect":
-                    int c = Convert.ToInt32(sp[2]);
-                    Program.connect(sp[1], c);
+                    Program.connect(sp[1], Convert.ToInt32(sp[2]));
                     break;
                 case "login":
-                    LoginIdentifier l = new LoginIdentifier()
+                    LoginIdentifier login = new LoginIdentifier()
                     {
                         UserName = sp[1]
                     };
-                    ObjectIdentifier lor = new ObjectIdentifier("Connection_Login", l);
-                    if(objectSend!=null)objectSend(lor);
+                    ObjectIdentifier loginobj = new ObjectIdentifier("Connection_Login", login);
+                    if(objectSend!=null)objectSend(loginobj);
                     break;
                 case "list":
                     // Program.bot stays null until a Login_Success arrives, so listing before
@@ -98,21 +97,21 @@ namespace GBi
                     if (objectSend != null) objectSend(cs);
                     break;
                 case "send":
-                    Object d = null;
+                    Object data = null;
                     // Any datatype other than "int" sends the data as a plain string.
                     if (sp[4] == "int")
-                        d = Convert.ToInt32(sp[5]);
+                        data = Convert.ToInt32(sp[5]);
                     else
-                        d = sp[5];
+                        data = sp[5];
 
-                    ObjectIdentifier sp2 = new ObjectIdentifier()
+                    ObjectIdentifier message = new ObjectIdentifier()
                     {
                         Request = sp[1],
                         dID = sp[2],
                         Destination = sp[3],
-                        Data = d
+                        Data = data
                     };
-                    if (objectSend != null) objectSend(sp2);
+                    if (objectSend != null) objectSend(message);
                     break;
                 case "help":
                     Console.WriteLine("join did [NORTH|EAST|WEST|SOUTH]");

@@ -49,10 +49,10 @@ namespace GBi
         {
             get
             {
-                List<ApplicationIdentifier> la = new List<ApplicationIdentifier>();
-                foreach (KeyValuePair<String, IObjectHandler> iO in _applicationHandlers)
-                    la.Add((ApplicationIdentifier)iO.Value.GetInfo());
-                return la;
+                List<ApplicationIdentifier> apps = new List<ApplicationIdentifier>();
+                foreach (KeyValuePair<String, IObjectHandler> entry in _applicationHandlers)
+                    apps.Add((ApplicationIdentifier)entry.Value.GetInfo());
+                return apps;
             }
         }
 
@@ -103,7 +103,7 @@ namespace GBi
 
         void m_game_OnLogicTasCek(int where)
         {
-            ObjectIdentifier o = new ObjectIdentifier("Okey_Tas_Cek", (Object)where);
+            ObjectIdentifier o = new ObjectIdentifier("Okey_Tas_Cek", where);
             NotifyObject(o);
         }
 
@@ -118,8 +118,7 @@ namespace GBi
             switch (oi.Request)
             {
                 case "Okey_Game_Start":
-                    OkeyStartIdentifier osi = (OkeyStartIdentifier)oi.Data;
-                    m_game.GameStart(osi);
+                    m_game.GameStart((OkeyStartIdentifier)oi.Data);
                     break;
                 case "Okey_Change_State":
                     m_game.PlayerUpdate((OkeyPlayerIdentifier)oi.Data);
@@ -133,8 +132,7 @@ namespace GBi
                     m_game.PlayerTasCek(0,-1);
                     break;
                 case "Okey_TasCekInfo":
-                    OkeyTasIdentifier t = (OkeyTasIdentifier)oi.Data;
-                    m_game.MeTasCek(t);
+                    m_game.MeTasCek((OkeyTasIdentifier)oi.Data);
                     break;
                 case "Okey_Bit":
                     m_game.PlayerBit();
@@ -264,9 +262,7 @@ namespace GBi
         /// </summary>
         private void playlogic()
         {
-            int d = rg.Next(500, 1000);
-           
-            System.Threading.Thread.Sleep(d);
+            System.Threading.Thread.Sleep(rg.Next(500, 1000));
             if (tasAt != null)
             {
                 atidx = 14;

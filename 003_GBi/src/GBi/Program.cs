@@ -9,7 +9,7 @@ namespace GBi
     static class Program
     {
         public static GBot bot;
-        static ClientXmlConnection x;
+        static ClientXmlConnection connection;
 
         static void Main(string[] args)
         {
@@ -22,9 +22,9 @@ namespace GBi
 
         static void Cmd_ObjectSend(ObjectIdentifier o)
         {
-            // Uses whichever connection completed most recently; x stays null until a connect
+            // Uses whichever connection completed most recently; it stays null until a connect
             // succeeds.
-            x.SendObjectAsync(o);
+            connection.SendObjectAsync(o);
         }
 
         public static void connect(String host, int port)
@@ -49,12 +49,12 @@ namespace GBi
         {
             if (e.SocketError == SocketError.Success)
             {
-                // Replacing x here routes all later sends to the new socket. The connection is set
+                // Replacing the connection here routes all later sends to the new socket. The connection is set
                 // up before it is published, as two connects may complete at once.
                 ClientXmlConnection c = new ClientXmlConnection(e.UserToken as Socket);
-                c.OnObjectReceived += new ClientXmlConnection.ObjectReceived(x_OnObjectReceived);
+                c.OnObjectReceived += new ClientXmlConnection.ObjectReceived(connection_OnObjectReceived);
                 c.BeginReceive();
-                x = c;
+                connection = c;
             }
             else
             {
@@ -64,7 +64,7 @@ namespace GBi
             }
         }
 
-        static void x_OnObjectReceived(object o)
+        static void connection_OnObjectReceived(object o)
         {
             ObjectIdentifier oi = (ObjectIdentifier)o;
             switch (oi.Request)
@@ -85,7 +85,7 @@ namespace GBi
 
         static void bot_OnObjectSend(object sender, ObjectIdentifier o)
         {
-            x.SendObjectAsync(o);
+            connection.SendObjectAsync(o);
         }
     }
 }

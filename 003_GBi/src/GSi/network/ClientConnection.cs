@@ -13,7 +13,7 @@ namespace GSi.network
         public delegate void DataSent();
         public event DataSent OnDataSent;
 
-        public delegate void DataReceive(int r_co, int o_flow);
+        public delegate void DataReceive(int count, int overflow);
         public event DataReceive OnDataReceived;
 
         int m_minReceiveAmount = 2048;
@@ -21,7 +21,7 @@ namespace GSi.network
         int m_scoefficent = 0;
 
         byte[] m_rbuffer;
-        int m_roverflow, m_rcoefficent, m_rstate;
+        int m_roverflow, m_rcoefficent, m_rblocks;
 
         public ClientConnection(Socket s)
         {
@@ -62,7 +62,7 @@ namespace GSi.network
 
         public void ReceiveDataAsync()
         {
-            m_rstate = 0;
+            m_rblocks = 0;
             m_rcoefficent = 0;
             m_roverflow = 0;
             // Reads the first block only; its header decides how many more follow.
@@ -120,11 +120,11 @@ namespace GSi.network
                     if (m_roverflow < 0 || m_roverflow >= m_minReceiveAmount)
                         throw new Exception("Overflow out of range");
                 }
-                m_rstate++;
-                if (m_rstate != m_rcoefficent)
+                m_rblocks++;
+                if (m_rblocks != m_rcoefficent)
                 {
                     // Each further block lands right after the previous one in the buffer.
-                    _stream.ReceiveBytesAsync(m_rbuffer, m_minReceiveAmount * m_rstate, m_minReceiveAmount);
+                    _stream.ReceiveBytesAsync(m_rbuffer, m_minReceiveAmount * m_rblocks, m_minReceiveAmount);
                 }
             }
             catch (Exception e)
@@ -133,7 +133,7 @@ namespace GSi.network
                     OnConnectionException(e);
             }
             // Fires only after the last block, and never after a header check failed.
-            if (m_rcoefficent > 0 && m_rstate == m_rcoefficent)
+            if (m_rcoefficent > 0 && m_rblocks == m_rcoefficent)
                 if (OnDataReceived != null)
                     OnDataReceived(m_rcoefficent, m_roverflow);
         }

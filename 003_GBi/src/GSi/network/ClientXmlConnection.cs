@@ -103,7 +103,7 @@ namespace GSi.network {
                 if (OnObjectReceived != null)
                 {
                     // The first 8 bytes of every message are a header, so the XML body starts at
-                    // offset 8, matching where generateHeader positions the send stream.
+                    // offset 8, matching where skipHeader positions the send stream.
                     _instream.Seek(8, SeekOrigin.Begin); // skip header            
                     // The body ends at a length computed from the number of receive chunks, for
                     // example (3 - 1) * MinReceiveAmount + overflow; trimming the stream keeps the
@@ -123,7 +123,7 @@ namespace GSi.network {
                             OnObjectReceived(o1);
                     }
                     else
-                        OnObjectReceived(((xmlbody)o).o);
+                        OnObjectReceived(b.o);
                 }
             }
             catch (Exception e)
@@ -148,7 +148,7 @@ namespace GSi.network {
         {
         }
 
-        private void generateHeader(Object data)
+        private void skipHeader()
         {
             // Leaves the 8 header bytes untouched and starts the body after them; the buffer is
             // shared, so overlapping sends would overwrite each other.
@@ -163,7 +163,7 @@ namespace GSi.network {
 
         public virtual void SendObjectAsync(Object data)
         {
-            generateHeader(data);
+            skipHeader();
             addBody(data, 1);
 
             // The length sent is the stream position, which covers the header plus the serialized
@@ -173,7 +173,7 @@ namespace GSi.network {
 
         public virtual void SendObjectsAsync(List<Object> data)
         {
-            generateHeader(data);
+            skipHeader();
             addBody(data, data.Count);
 
             _connection.SendDataAsync(buffer, 0, (int)_stream.Position);
@@ -186,8 +186,7 @@ namespace GSi.network {
 
         public void BeginReceive()
         {
-            // The 3 here equals BEGIN_RECEIVE.
-            m_rstate = 3;
+            m_rstate = BEGIN_RECEIVE;
             _connection.ReceiveDataAsync();
         }
 
@@ -248,10 +247,10 @@ namespace GSi.network {
             // The check and the state change happen under the lock, so only one caller moves the
             // state from NONE to SENDING; the others queue.
             buflock.WaitOne();
-            int b = m_sendstate;
+            int previous = m_sendstate;
             if (m_sendstate == NONE)
                 m_sendstate = SENDING;
-            if (b == SENDING)
+            if (previous == SENDING)
             {
                 m_sendQueue.Enqueue(new SendCouple(data, SINGLE));
                 buflock.Release();
@@ -275,10 +274,10 @@ namespace GSi.network {
         public override void SendObjectsAsync(List<Object> data)
         {
             buflock.WaitOne();
-            int b = m_sendstate;
+            int previous = m_sendstate;
             if (m_sendstate == NONE)
                 m_sendstate = SENDING;
-            if (b == SENDING)
+            if (previous == SENDING)
             {
                 m_sendQueue.Enqueue(new SendCouple(data, PLENTY));
                 buflock.Release();

@@ -23,7 +23,7 @@ namespace GBusinessLibrary.Lobby.View
         public LobbyMediator(LobbyControl viewComponent)
             : base(NAME, viewComponent)
         {
-            LobbyProxy proxy = Facade.RetrieveProxy("LobbyProxy") as LobbyProxy;
+            LobbyProxy proxy = Facade.RetrieveProxy(LobbyProxy.NAME) as LobbyProxy;
 
             // The sender must be an element whose DataContext is a Game, and the event data must
             // carry a seat Direction; either cast throws otherwise.
@@ -60,7 +60,7 @@ namespace GBusinessLibrary.Lobby.View
 
         public override void HandleNotification(INotification notification)
         {
-            LobbyProxy proxy = Facade.RetrieveProxy("LobbyProxy") as LobbyProxy;
+            LobbyProxy proxy = Facade.RetrieveProxy(LobbyProxy.NAME) as LobbyProxy;
             // Bound collections are changed only on the UI thread, so the handling is queued on
             // the control's Dispatcher.
             this.LobbyControl.Dispatcher.BeginInvoke(() =>

@@ -2,6 +2,7 @@ using GBusinessLibrary.Adapter;
 using GBusinessLibrary.Chat.Model;
 using GBusinessLibrary.Common;
 using GBusinessLibrary.Lobby.Model;
+using GBusinessLibrary.Okey.Model;
 using GCSi.protocols;
 
 
@@ -66,7 +67,7 @@ namespace GBusinessLibrary.Main.Model
             }
             else
             {
-                var proxy = RetrieveProxy("GameProxy", obj.dID);
+                var proxy = RetrieveProxy(GameProxy.NAME, obj.dID);
                 if (proxy != null)
                 {
                     proxy.HandleObject(obj);

@@ -30,7 +30,7 @@ namespace GBusinessLibrary.Main.View
         public MainMediator(MainPage viewComponent)
             : base(NAME, viewComponent)
         {
-            MainProxy proxy = Facade.RetrieveProxy("MainProxy") as MainProxy;
+            MainProxy proxy = Facade.RetrieveProxy(MainProxy.NAME) as MainProxy;
 
             if (MainPage != null)
             {
@@ -66,7 +66,7 @@ namespace GBusinessLibrary.Main.View
 
         public override void HandleNotification(INotification notification)
         {
-            MainProxy proxy = Facade.RetrieveProxy("MainProxy") as MainProxy;
+            MainProxy proxy = Facade.RetrieveProxy(MainProxy.NAME) as MainProxy;
             // Handlers change bound properties and create controls, so the work runs on the page's
             // Dispatcher.
             this.MainPage.Dispatcher.BeginInvoke(() =>
