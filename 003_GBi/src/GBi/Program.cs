@@ -49,7 +49,7 @@ namespace GBi
         {
             if (e.SocketError == SocketError.Success)
             {
-                // Replacing the connection here routes all later sends to the new socket. The connection is set
+                // Replacing the connection here routes all later sends to the new socket. It is set
                 // up before it is published, as two connects may complete at once.
                 ClientXmlConnection c = new ClientXmlConnection(e.UserToken as Socket);
                 c.OnObjectReceived += new ClientXmlConnection.ObjectReceived(connection_OnObjectReceived);
